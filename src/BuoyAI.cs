@@ -1,0 +1,52 @@
+using UnityEngine;
+
+[System.Serializable]
+public class BuoyAI : MonoBehaviour
+{
+	public tk2dTextMesh _textMesh;
+
+	public bool _isAnimating;
+
+	public GameObject _mesh;
+
+	public float count;
+
+	public float speed;
+
+	public virtual void  Start ()
+	{
+		speed = 3f;
+	}
+
+	public virtual void  show_buoy ( int level  )
+	{
+		Vector3 position;
+		int startX;
+		Vector3 newPosition;
+		_textMesh.text = level.ToString ();
+		_textMesh.Commit ();
+		// Each call restarts the drift from x -10; Update stops it once x reaches 10.
+		startX = -10;
+		position = transform.position;
+		newPosition = transform.position;
+		position.x = startX;
+		newPosition = position;
+		transform.position = newPosition;
+		_isAnimating = true;
+	}
+
+	public virtual void  Update ()
+	{
+		if (_isAnimating) {
+			// Bob and tilt use the same phase, so vertical motion and rotation stay in step.
+			count += Time.deltaTime * 3f;
+			_mesh.transform.Translate (0, Mathf.Sin (count) * 0.0006f, 0);
+			_mesh.transform.Rotate (0, 0, Mathf.Sin (count) * 0.03f);
+			transform.Translate (speed * Time.deltaTime, 0, 0);
+			if (!(transform.position.x < 10)) {
+				_isAnimating = false;
+			}
+		}
+	}
+
+}

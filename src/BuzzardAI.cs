@@ -1,0 +1,147 @@
+using System.Collections;
+using UnityEngine;
+
+[System.Serializable]
+public class BuzzardAI : MonoBehaviour
+{
+	public tk2dAnimatedSprite _sprite;
+
+	public tk2dSprite _hitSprite;
+
+	public bool _gameIsPaused;
+
+	public float speed;
+
+	public int dir;
+
+	public bool _isActive;
+
+	public AudioClip buzzardHit;
+
+	public PlayerAI _playerScript;
+
+	public virtual void  Start ()
+	{
+		dir = 1;
+		_playerScript = (PlayerAI)((GameObject)GameObject.FindGameObjectWithTag ("player_holder")).GetComponent (typeof(PlayerAI));
+	}
+
+	public virtual void  Update ()
+	{
+		if (!_gameIsPaused) {
+			if (_isActive) {
+				transform.Translate (speed * ((float)dir) * Time.deltaTime, 0, 0);
+				// Deactivates on leaving the band from -280 to 680, the same x values activate_me
+				// spawns at.
+				if (transform.position.x > 680 || !(transform.position.x >= -280)) {
+					_isActive = false;
+				}
+			} else {
+				// Random.Range(0, 10000) returns values 0 to 9999, so 9991 to 9999 gives a 0.09%
+				// chance per frame to spawn.
+				if (Random.Range (0, 10000) > 9990) {
+					activate_me ();
+				}
+			}
+		}
+	}
+
+	public virtual void  OnGameWon ()
+	{
+		UnityEngine.Object.Destroy (((Component)this).gameObject);
+	}
+
+	public virtual void  OnPauseGame ()
+	{
+		_gameIsPaused = true;
+	}
+
+	public virtual void  OnResumeGame ()
+	{
+		_gameIsPaused = false;
+	}
+
+	public virtual void  activate_me ()
+	{
+		int side;
+		int height;
+		Vector3 position;
+		Vector3 rightPosition;
+		int rightX;
+		Vector3 newPosition;
+		int leftX;
+		Vector3 leftPosition;
+		// Spawning depends on this string flag being exactly "yes".
+		if (PlayerAI._buzzardsOK == "yes") {
+			speed = Random.Range (150, 425);
+			height = Random.Range (250, 700);
+			position = transform.position;
+			newPosition = transform.position;
+			position.y = height;
+			newPosition = position;
+			transform.position = newPosition;
+			side = Random.Range (0, 10);
+			// Side values 0 to 9 give the right edge for 6 to 9 (40%) and the left edge otherwise
+			// (60%).
+			if (side > 5) {
+				rightX = 680;
+				rightPosition = transform.position;
+				rightPosition.x = rightX;
+				transform.position = rightPosition;
+			} else {
+				leftX = -280;
+				leftPosition = transform.position;
+				leftPosition.x = leftX;
+				transform.position = leftPosition;
+			}
+			// Spawns left of 240 fly right, others fly left and are mirrored.
+			if (!(transform.position.x >= 240)) {
+				_sprite.scale = new Vector3 (1, 1, 1);
+				dir = 1;
+			} else {
+				_sprite.scale = new Vector3 (-1, 1, 1);
+				dir = -1;
+			}
+			_isActive = true;
+		}
+	}
+
+	public virtual IEnumerator  switch_direction ()
+	{
+		_playerScript.play_sound (buzzardHit);
+		_sprite.gameObject.active = false;
+		_hitSprite.scale = _sprite.scale;
+		_hitSprite.gameObject.active = true;
+		yield return new WaitForSeconds (0.4f);
+		_hitSprite.gameObject.active = false;
+		dir *= -1;
+		if (dir > 0) {
+			_sprite.scale = new Vector3 (1, 1, 1);
+		} else {
+			_sprite.scale = new Vector3 (-1, 1, 1);
+		}
+		_sprite.gameObject.active = true;
+		_isActive = true;
+	}
+
+	public virtual void  OnTriggerEnter ( Collider  col  )
+	{
+		if ((bool)(UnityEngine.Object)col) {
+			if (((Component)((Component)col).transform).gameObject.layer == PlayerAI.gameItem) {
+				if (_isActive) {
+					// Only unanchored items carrying RainDrop_AI are knocked back.
+					if ((bool)(UnityEngine.Object)(RainDrop_AI)((Component)((Component)col).transform).GetComponent (typeof(RainDrop_AI))) {
+						if (!((RainDrop_AI)((Component)((Component)col).transform).GetComponent (typeof(RainDrop_AI)))._isAnchored) {
+							((RainDrop_AI)((Component)((Component)col).transform).GetComponent (typeof(RainDrop_AI))).buzzard_bounce (transform.position.x);
+							// Deactivated during the hit pause so the same buzzard cannot knock
+							// another item until switch_direction reactivates it.
+							_isActive = false;
+							StartCoroutine_Auto (switch_direction ());
+						}
+					}
+				}
+			}
+		}
+	}
+
+}

@@ -1,0 +1,13 @@
+/// <summary>
+/// Touch control states; each value is fixed so serialized data keeps its meaning.
+/// </summary>
+[System.Serializable]
+public enum ControlState {
+	WaitingForFirstTouch = 0,
+	WaitingForSecondTouch = 1,
+	MovingCharacter = 2,
+	WaitingForMovement = 3,
+	ZoomingCamera = 4,
+	RotatingCamera = 5,
+	WaitingForNoFingers = 6
+}
