@@ -202,11 +202,11 @@ public class RainDrop_AI : MonoBehaviour
 		myScale = 1;
 		((tk2dBaseSprite)sprite).color = new Color((float)1, (float)1, (float)1, (float)1);
 		int a = -30;
-		Vector3 b = ((Renderer)sprite).transform.position;
+		Vector3 b = ((Component)sprite).transform.position;
 		float c;
 		b.z = c = a;
 		Vector3 d;
-		((Renderer)sprite).transform.position = d = b;
+		((Component)sprite).transform.position = d = b;
 		rigidbody.isKinematic = false;
 		constrain_rigidBody();
 	}
