@@ -31,7 +31,7 @@ public static class Host
 
     /// <summary>
     /// One command: wait SECONDS | tap X Y | axis NAME VALUE | tilt X Y Z | type TEXT |
-    /// swipe X1 Y1 X2 Y2 | show. Blank lines and lines starting with # are skipped.
+    /// swipe X1 Y1 X2 Y2 | show [all]. Blank lines and lines starting with # are skipped.
     /// </summary>
     public static void Do(string line)
     {
@@ -67,7 +67,7 @@ public static class Host
                 }
                 Press(false);
                 break;
-            case "show": Show(); break;
+            case "show": Show(w.Length > 1 && w[1] == "all"); break;
             default: throw new ArgumentException("unknown command: " + line);
         }
     }
@@ -84,19 +84,39 @@ public static class Host
         return float.Parse(s, CultureInfo.InvariantCulture);
     }
 
-    /// <summary>Prints what would be drawn: active sprites, texts and button colliders.</summary>
-    public static void Show()
+    /// <summary>
+    /// Prints what would be drawn and heard: the active sprites (object, sprite name, position,
+    /// colour, scale if not 1), texts (object, position, committed text), audio sources (object,
+    /// clip, volume, playing) and button colliders (colliders without a rigidbody: name, position).
+    /// Only what lies on the screen (with a margin) unless all is true.
+    /// </summary>
+    public static void Show(bool all = false)
     {
+        Camera cam = Camera.main;
+        Vector3 o = cam ? cam.transform.position : Vector3.zero;
+        Func<Component, bool> seen = c =>
+        {
+            Vector3 p = c.transform.position - o;
+            return all || (p.x > -100 && p.x < Screen.width + 100 && p.y > -100 && p.y < Screen.height + 100);
+        };
+        Engine.output(string.Format(CultureInfo.InvariantCulture, "show {0:0.00} s", Time.time));
         foreach (tk2dBaseSprite s in UnityEngine.Object.FindObjectsOfType(typeof(tk2dBaseSprite)))
         {
+            if (!seen(s)) continue;
             Color c = s.color;
-            Engine.output(string.Format(CultureInfo.InvariantCulture, "  sprite {0} {1} at {2} colour {3:0.##},{4:0.##},{5:0.##},{6:0.##}",
-                s.name, SpriteName(s), P(s.transform.position), c.r, c.g, c.b, c.a));
+            float scale = s.transform.lossyScale.x;
+            Engine.output(string.Format(CultureInfo.InvariantCulture, "  sprite {0} {1} {2} rgba {3:0.##},{4:0.##},{5:0.##},{6:0.##}{7}",
+                s.name, SpriteName(s), P(s.transform.position), c.r, c.g, c.b, c.a,
+                Mathf.Abs(scale - 1) > 0.005f ? string.Format(CultureInfo.InvariantCulture, " scale {0:0.##}", scale) : ""));
         }
         foreach (tk2dTextMesh t in UnityEngine.Object.FindObjectsOfType(typeof(tk2dTextMesh)))
-            Engine.output(string.Format("  text {0} at {1}: {2}", t.name, P(t.transform.position), t.CommittedText));
+            if (seen(t)) Engine.output(string.Format("  text {0} {1}: {2}", t.name, P(t.transform.position), t.CommittedText));
+        foreach (AudioSource a in UnityEngine.Object.FindObjectsOfType(typeof(AudioSource)))
+            if (a.clip != null) Engine.output(string.Format(CultureInfo.InvariantCulture, "  audio {0} {1} volume {2:0.##}{3}",
+                a.name, a.clip.name, a.volume, a.isPlaying ? " playing" : ""));
         foreach (Collider c in UnityEngine.Object.FindObjectsOfType(typeof(Collider)))
-            if (c.enabled) Engine.output(string.Format("  button {0} at {1}", c.name, P(c.transform.position)));
+            if (c.enabled && c.attachedRigidbody == null && seen(c))
+                Engine.output(string.Format("  button {0} {1}", c.name, P(c.transform.position)));
     }
 
     static string SpriteName(tk2dBaseSprite s)

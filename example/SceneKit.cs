@@ -69,15 +69,16 @@ public static class SceneKit
     /// Every still-null public field of the MonoBehaviours under root that holds an AudioClip, a
     /// sprite, an animated sprite, a text or a GameObject gets a blank placeholder: a clip named
     /// after the field, or an active child object named after the field holding that component.
-    /// Objects that scripts call into are wired by hand, not left to this.
+    /// Objects that scripts call into are wired by hand, not left to this. Fields named in
+    /// leaveEmpty stay null (a scene that left them unassigned).
     /// </summary>
-    public static void FillBlanks(GameObject root)
+    public static void FillBlanks(GameObject root, params string[] leaveEmpty)
     {
         foreach (MonoBehaviour mb in root.GetComponentsInChildren(typeof(MonoBehaviour), true))
         {
             foreach (FieldInfo f in mb.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
             {
-                if (f.GetValue(mb) as UnityEngine.Object != null) continue;
+                if (f.GetValue(mb) as UnityEngine.Object != null || Array.IndexOf(leaveEmpty, f.Name) >= 0) continue;
                 Type t = f.FieldType;
                 if (t == typeof(AudioClip))
                     f.SetValue(mb, Clip(f.Name));

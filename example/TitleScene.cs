@@ -1,5 +1,5 @@
 // Scene 0, "titleScreen", built as the scene file would have held it. World units are the
-// screen's pixels (480 x 854) with the camera at its centre.
+// screen's pixels (480 x 854); the 2D camera's origin is the screen's bottom-left corner, at (0, 0).
 using UnityEngine;
 
 public static class TitleScene
@@ -7,7 +7,7 @@ public static class TitleScene
     public static void Build()
     {
         // The camera: every title sound goes through its one AudioSource.
-        GameObject camGo = SceneKit.Make("Main Camera", 240, 427, null, "MainCamera");
+        GameObject camGo = SceneKit.Make("Main Camera", 0, 0, null, "MainCamera");
         Camera cam = SceneKit.Add<Camera>(camGo);
         AudioSource music = SceneKit.Add<AudioSource>(camGo);
         music.clip = SceneKit.Clip("titleMusic");
@@ -20,6 +20,13 @@ public static class TitleScene
         menu._cam = cam;
         menu.titleMusic = music.clip;
         menu._title = SceneKit.Sprite("title", 400, 300, m).gameObject;
+        menu._top = SceneKit.Sprite("top", 0, 390, m);
+        menu._bottom = SceneKit.Sprite("bottom", 0, -390, m);
+        // A start button and backdrop that only MainMenuAI.show_me (not called on the title) turns on.
+        menu._bg = SceneKit.Sprite("bg", 0, 0, m);
+        menu._bg.gameObject.active = false;
+        menu._startButton = SceneKit.Sprite("startButton", 0, -40, m);
+        menu._startButton.gameObject.active = false;
         foreach (string name in new[] { "play", "options", "quit" })
             SceneKit.Add<tk2dSprite>(SceneKit.Button(name, 0, name == "play" ? -40 : name == "options" ? -140 : -240, 220, 80, m).gameObject);
 
@@ -60,7 +67,7 @@ public static class TitleScene
         // by name and sends it away.
         GameObject loadingBird = SceneKit.Make("loading_bird", 240, -200);
         SceneKit.Add<LoadingBirdAI>(loadingBird);
-        SceneKit.FillBlanks(loadingBird);
+        SceneKit.Add<tk2dAnimatedSprite>(loadingBird);
         menu._loadingBird = loadingBird;
 
         menu._admob = SceneKit.Add<AdMobPlugin>(SceneKit.Make("AdMob", 240, 30));
@@ -68,10 +75,8 @@ public static class TitleScene
         BuildBirdMenu(menu);
         BuildOptions(menu, cam);
 
-        SceneKit.FillBlanks(menuGo);
-        // A debug readout ("sysmem: ...") the script shows only when it is wired; the shipped
-        // scene left it empty.
-        menu.memoryText = null;
+        // memoryText is a debug readout ("sysmem: ...") the script shows only when it is wired.
+        SceneKit.FillBlanks(menuGo, "memoryText");
     }
 
     // The letter birds: a bird menu that slides in and bobs, making one bird per letter of the title.

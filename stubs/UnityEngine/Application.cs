@@ -9,9 +9,6 @@ namespace UnityEngine
         /// <summary>Settable by the host (RuntimePlatform.Android for tilt steering).</summary>
         public static RuntimePlatform platform = RuntimePlatform.LinuxPlayer;
         public static int targetFrameRate = -1;
-        public static int loadedLevel { get; internal set; }
-        public static string loadedLevelName { get; internal set; } = "";
-        public static bool isLoadingLevel { get { return Engine.pendingLevel >= 0; } }
 
         /// <summary>Loads the scene at the end of this frame.</summary>
         public static void LoadLevel(int index)

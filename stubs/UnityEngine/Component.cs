@@ -18,7 +18,6 @@ namespace UnityEngine
 
         public Component GetComponent(Type type) { return go.GetComponent(type); }
         public T GetComponent<T>() where T : Component { return go.GetComponent<T>(); }
-        public Component GetComponent(string type) { return go.GetComponent(type); }
         public Component[] GetComponentsInChildren(Type type, bool includeInactive = false) { return go.GetComponentsInChildren(type, includeInactive); }
 
         public Rigidbody rigidbody { get { return go.rigidbody; } }
@@ -78,6 +77,7 @@ namespace UnityEngine
                 if (result is IEnumerator) ((MonoBehaviour)c).StartCoroutine((IEnumerator)result);
             }
             catch (TargetInvocationException e) { Debug.LogException(e.InnerException); }
+            catch (ArgumentException e) { Debug.LogException(e); }
             return true;
         }
     }

@@ -55,8 +55,6 @@ namespace UnityEngine
                 if (Kept(go) && go.transform.parent != null && !Kept(go.transform.parent.gameObject)) go.transform.parent = null;
             foreach (GameObject go in objects.ToArray())
                 if (!go.destroyed && !Kept(go)) DestroyNow(go);
-            Application.loadedLevel = index;
-            Application.loadedLevelName = sceneNames[index];
             output("scene " + sceneNames[index]);
             if (sceneBuilder != null) sceneBuilder(index);
         }
@@ -130,7 +128,8 @@ namespace UnityEngine
             {
                 foreach (Transform child in go.transform.children.ToArray()) DestroyNow(child.gameObject);
                 go.transform.SetParentRaw(null);
-                foreach (Component c in go.components.ToArray()) DestroyNow(c);
+                foreach (Component c in go.components.ToArray())
+                    if (c is Transform) c.destroyed = true; else DestroyNow(c);
                 go.destroyed = true;
                 objects.Remove(go);
                 return;

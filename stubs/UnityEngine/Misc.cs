@@ -62,9 +62,8 @@ namespace UnityEngine
     public class Material : Object
     {
         public Color color = Color.white;
-        Vector2 mainTextureOffset;
+        public Vector2 mainTextureOffset;
         public void SetTextureOffset(string propertyName, Vector2 offset) { mainTextureOffset = offset; }
-        public Vector2 GetTextureOffset(string propertyName) { return mainTextureOffset; }
     }
 
     public class Renderer : Component
@@ -82,7 +81,6 @@ namespace UnityEngine
     {
         public Vector3 point;
         public Collider collider;
-        public Transform transform { get { return collider == null ? null : collider.transform; } }
     }
 
     public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }

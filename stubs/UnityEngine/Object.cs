@@ -25,7 +25,7 @@ namespace UnityEngine
         }
         public static bool operator !=(Object a, Object b) { return !(a == b); }
         public static implicit operator bool(Object o) { return !Dead(o); }
-        public override bool Equals(object o) { return o is Object ? this == (Object)o : o == null && destroyed; }
+        public override bool Equals(object o) { return ReferenceEquals(this, o) || (o == null && destroyed); }
         public override int GetHashCode() { return base.GetHashCode(); }
 
         // ---- Destroy ----

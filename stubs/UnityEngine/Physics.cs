@@ -98,9 +98,8 @@ namespace UnityEngine
         public Vector3 velocity;
         public Vector3 angularVelocity;   // radians per second
         public float mass = 1;
-        public float drag;
         public float angularDrag = 0.05f;
-        public float maxAngularVelocity = 7;
+        const float maxAngularVelocity = 7;   // radians per second, Unity's default cap
         public bool isKinematic;
         public bool useGravity = true;
         public RigidbodyConstraints constraints;
@@ -129,7 +128,6 @@ namespace UnityEngine
         {
             if (isKinematic) return;
             if (useGravity) velocity += Physics.gravity * dt;
-            velocity *= 1 / (1 + drag * dt);
             if (Frozen(RigidbodyConstraints.FreezePositionX)) velocity.x = 0;
             if (Frozen(RigidbodyConstraints.FreezePositionY)) velocity.y = 0;
             if (Frozen(RigidbodyConstraints.FreezePositionZ)) velocity.z = 0;
@@ -148,7 +146,6 @@ namespace UnityEngine
     public struct ContactPoint
     {
         public Vector3 point;
-        public Collider thisCollider, otherCollider;
     }
 
     /// <summary>What OnCollisionEnter/Stay/Exit receive: the other side of the pair.</summary>
@@ -159,7 +156,6 @@ namespace UnityEngine
         public GameObject gameObject { get { return collider.gameObject; } }
         public Transform transform { get { return collider.transform; } }
         public Rigidbody rigidbody { get { return collider.attachedRigidbody; } }
-        public Vector3 relativeVelocity;
     }
 
     public static class Physics
@@ -243,20 +239,13 @@ namespace UnityEngine
                 arg = new Collision
                 {
                     collider = other,
-                    contacts = new[] { new ContactPoint { point = new Vector3(p.x, p.y, self.transform.position.z), thisCollider = self, otherCollider = other } },
-                    relativeVelocity = Velocity(other) - Velocity(self),
+                    contacts = new[] { new ContactPoint { point = new Vector3(p.x, p.y, self.transform.position.z) } },
                 };
             }
             GameObject target = self.gameObject;
             Rigidbody body = self.attachedRigidbody;
             Message(target, method, arg);
             if (body != null && body.gameObject != target) Message(body.gameObject, method, arg);
-        }
-
-        static Vector3 Velocity(Collider c)
-        {
-            Rigidbody rb = c.attachedRigidbody;
-            return rb == null ? Vector3.zero : rb.velocity;
         }
 
         static void Message(GameObject go, string method, object arg)

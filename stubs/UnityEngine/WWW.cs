@@ -9,14 +9,12 @@ namespace UnityEngine
     {
         static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(3) };
 
-        public readonly string url;
         public string text { get; private set; }
         public string error { get; private set; }
         public bool isDone { get; private set; }
 
         public WWW(string url)
         {
-            this.url = url;
             try
             {
                 using (HttpResponseMessage response = client.GetAsync(url).GetAwaiter().GetResult())
