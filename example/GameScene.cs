@@ -12,9 +12,6 @@ using UnityEngine;
 
 public static class GameScene
 {
-    // Where the main camera stands (a tk2dCamera-style view of the 480 x 854 world).
-    const float CamX = 240, CamY = 427;
-
     static List<GameObject> roots = new List<GameObject>();
 
     public static void Build()
@@ -22,7 +19,7 @@ public static class GameScene
         roots = new List<GameObject>();
 
         // ---- camera -------------------------------------------------------------------------
-        GameObject camGo = Root("Main Camera", CamX, CamY, "MainCamera");
+        GameObject camGo = Root("Main Camera", 0, 0, "MainCamera");   // the 2D camera's origin is the screen's bottom-left
         Camera cam = Add<Camera>(camGo);
         AudioSource camAudio = Add<AudioSource>(camGo);
 

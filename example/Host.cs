@@ -40,7 +40,10 @@ public static class Host
         string[] w = line.Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
         switch (w[0])
         {
-            case "wait": Engine.Run(F(w[1])); break;
+            case "wait":
+                // Whole frames, so a script plays the same frames however its waits are split.
+                for (int n = (int)Math.Round(F(w[1]) / Engine.fixedDeltaTime); n > 0 && !Engine.quit; n--) Engine.Step();
+                break;
             case "tap":
                 Input.mousePosition = new Vector3(F(w[1]), F(w[2]), 0);
                 Press(true);
@@ -87,7 +90,7 @@ public static class Host
     /// <summary>
     /// Prints what would be drawn and heard: the active sprites (object, sprite name, position,
     /// colour, scale if not 1), texts (object, position, committed text), audio sources (object,
-    /// clip, volume, playing) and button colliders (colliders without a rigidbody: name, position).
+    /// clip, volume, playing), the ad banner and button colliders (colliders without a rigidbody: name, position).
     /// Only what lies on the screen (with a margin) unless all is true.
     /// </summary>
     public static void Show(bool all = false)
@@ -114,6 +117,8 @@ public static class Host
         foreach (AudioSource a in UnityEngine.Object.FindObjectsOfType(typeof(AudioSource)))
             if (a.clip != null) Engine.output(string.Format(CultureInfo.InvariantCulture, "  audio {0} {1} volume {2:0.##}{3}",
                 a.name, a.clip.name, a.volume, a.isPlaying ? " playing" : ""));
+        foreach (AdMobPlugin ad in UnityEngine.Object.FindObjectsOfType(typeof(AdMobPlugin)))
+            Engine.output("  ad " + ad.name + (ad.IsHidden ? " hidden" : " banner"));
         foreach (Collider c in UnityEngine.Object.FindObjectsOfType(typeof(Collider)))
             if (c.enabled && c.attachedRigidbody == null && seen(c))
                 Engine.output(string.Format("  button {0} {1}", c.name, P(c.transform.position)));

@@ -8,7 +8,7 @@ public static class Program
     {
         int seed = 0;
         bool android = false;
-        string prefs = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "noahs-ark", "prefs.txt");
+        string prefs = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "animal-boat", "prefs.txt");
         string script = "-";
         for (int i = 0; i < args.Length; i++)
         {

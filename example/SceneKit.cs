@@ -9,7 +9,7 @@ public static class SceneKit
     public static GameObject Make(string name, float x, float y, Transform parent = null, string tag = null, int layer = 0)
     {
         GameObject go = new GameObject(name);
-        // A child of an inactive object (a prefab) is made inactive with it.
+        // A child made under an inactive object starts inactive too (each object has its own flag).
         if (parent != null)
         {
             go.transform.parent = parent;
