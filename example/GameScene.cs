@@ -160,6 +160,7 @@ public static class GameScene
         hud.healthBoat = health.gameObject;
         hud.pauseButton = pause;
         tk2dTextMesh levelClear = Txt("level_clear_text", 440, 20, h);
+        tk2dSprite levelIcon = Spr("level_icon", 440, 50, h);
         hud.gamePausedText = Obj("game_paused", 240, 1000, h);
         Add<tk2dTextMesh>(hud.gamePausedText).text = "game paused";
         hud.pause_background = SprObj("pause_background", 240, 427, h);
@@ -249,7 +250,7 @@ public static class GameScene
         pl._rainDropper = dropper.gameObject; pl._nextChallengeList = next.gameObject;
         pl.goalList = goalList; pl.goalObject = goalSlot;
         pl._bonusTimeMesh = bonusTime; pl._bonusTimeFrame = bonusFrame;
-        pl.scoreMesh = scoreMesh; pl.scoreMeshShadow = scoreShadow; pl.levelClearText = levelClear;
+        pl.scoreMesh = scoreMesh; pl.scoreMeshShadow = scoreShadow; pl.levelClearText = levelClear; pl.UILevelMesh = levelIcon;
         pl._boatHitParticles = Fx("boat_hit_particles"); pl._skullExplodeParticles = Fx("skull_explode_particles");
         pl._poofParticles = Fx("poof_particles"); pl._heartParticles = Fx("heart_particles");
         pl._waterSplashParticles = Fx("water_splash_particles"); pl._sawFishWoodParticles = Fx("sawfish_wood_particles");

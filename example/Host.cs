@@ -49,7 +49,7 @@ public static class Host
                 Press(true);
                 Press(false);
                 break;
-            case "axis": Input.SetAxis(w[1], F(w[2])); break;
+            case "axis": Input.SetAxis(string.Join(" ", w, 1, w.Length - 2), F(w[w.Length - 1])); break;
             case "tilt": Input.acceleration = new Vector3(F(w[1]), F(w[2]), F(w[3])); break;
             case "type":
                 foreach (char c in line.Substring(4).Trim())

@@ -31,7 +31,6 @@ public class BarrelBombAI : MonoBehaviour
 	speed = 0;
 	reset();
 	
-	gameObject.active = false;
 	}
 	
 	public virtual void activate (float posx){
