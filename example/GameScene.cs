@@ -370,6 +370,7 @@ public static class GameScene
         p.sprite = Spr("sprite", 0, 0, go);
         p._animFall = Anim("skull_fall", 0, 0, go);
         p._animAnchored = Anim("skull_angry", 0, 0, go);
+        p._animAnchored.clipLength = 2; // the angry clip's frames are missing: 2 s lets a second skull land beside it
         p._animSkullAnchored = Anim("skull_anchored", 0, 0, go);
         p.big_eyes = Spr("big_eyes", 0, 2, go);
     }

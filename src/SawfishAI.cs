@@ -32,7 +32,7 @@ public class SawfishAI : MonoBehaviour {
 	}
 	
 	
-	public void onGameStart(){
+	public void OnGameStart(){
 		
 		canAttackDelay = Time.time + Random.Range(5,15); 
 		
