@@ -20,10 +20,6 @@ public class HighScoreEntryAI : MonoBehaviour {
 	public Camera _cam;
 	public bool _entering;
 
-	public virtual void Start () {
-	
-	}
-
 	public virtual void show_me () {
 		_cam = Camera.main;
 		_initials = "";

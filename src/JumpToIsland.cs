@@ -13,14 +13,6 @@ public class JumpToIsland : MonoBehaviour {
 	public float _jumpTime = 0.5f;
 	public float _jumpHeight = 120;
 
-	public virtual void Start () {
-	
-	}
-	
-	public virtual void Update () {
-	
-	}
-
 	public virtual IEnumerator initialize (Vector3 target, float delay) {
 		yield return new WaitForSeconds(delay);
 

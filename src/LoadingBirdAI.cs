@@ -15,14 +15,6 @@ public class LoadingBirdAI : MonoBehaviour {
 	public float _hideX = 800;
 	public bool _showing;
 
-	public virtual void Start () {
-	
-	}
-	
-	public virtual void Update () {
-	
-	}
-
 	public virtual void show_me () {
 		// Only a root object outlives the load, so the bird leaves its parent first (keeping its
 		// place on screen).

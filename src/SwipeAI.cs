@@ -14,10 +14,6 @@ public class SwipeAI : MonoBehaviour {
 	public Vector3 _pressPos;
 	public bool _pressed;
 
-	public virtual void Start () {
-	
-	}
-	
 	public virtual void Update () {
 		if (Input.GetMouseButtonDown(0)) {
 			_pressPos = Input.mousePosition;
