@@ -133,8 +133,8 @@ public static class GameScene
         GameObject c0 = coin.gameObject;
         coin._base = Spr("reward_base", 0, -53, c0);
         coin.coinSprite = Spr("coin", 0, 0, c0);
-        coin.congrats = Txt("congrats", 0, 150, c0); coin.congrats.text = "congratulations!";
-        coin.you_matched = Txt("you_matched", 0, -110, c0); coin.you_matched.text = "you matched";
+        coin.congrats = Txt("congrats", 0, 150, c0); coin.congrats.text = "congratulations!"; coin.congrats.Commit();
+        coin.you_matched = Txt("you_matched", 0, -110, c0); coin.you_matched.text = "you matched"; coin.you_matched.Commit();
         coin.animalCount = Txt("animal_count", 0, -150, c0);
         coin.underShine = SprObj("under_shine", 0, 0, c0);
         coin.sparkle_topLeft = SprObj("sparkle_topLeft", -40, 40, c0);
@@ -215,6 +215,7 @@ public static class GameScene
             Box(bz.gameObject, 70, 40, true);
             bz._sprite = Anim("buzzard_sprite", 0, 0, bz.gameObject);
             bz._hitSprite = Spr("buzzard_hit", 0, 0, bz.gameObject);
+            bz._hitSprite.gameObject.active = false;
         }
 
         GameObject ib = Root("item_bird", -600, 300, null, PlayerAI.carrierBirdLayer);

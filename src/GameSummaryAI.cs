@@ -212,7 +212,7 @@ public class GameSummaryAI : MonoBehaviour {
 		
 		_bg.gameObject.active = true;
 		
-		_level = _playerAISCRIPT.current_goalIndex;
+		_level = _playerAISCRIPT.current_goalIndex + 1;
 		_finalLevel.SetActiveRecursively(true);
 		_levelText.text = _level.ToString();
 		_levelText.Commit();

@@ -110,7 +110,7 @@ public class RainDrop_AI : MonoBehaviour
 		_wasHit = false;
 		_isAnchored = false;
 		_isRunning = false;
-		_canHaveStacker = false;
+		_canHaveStacker = true;
 		_okToMatch = true;
 		_collisionStay = false;
 		canMatch = false;
