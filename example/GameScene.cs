@@ -162,7 +162,8 @@ public static class GameScene
         tk2dTextMesh levelClear = Txt("level_clear_text", 440, 20, h);
         tk2dSprite levelIcon = Spr("level_icon", 440, 50, h);
         hud.gamePausedText = Obj("game_paused", 240, 1000, h);
-        Add<tk2dTextMesh>(hud.gamePausedText).text = "game paused";
+        tk2dTextMesh paused = Add<tk2dTextMesh>(hud.gamePausedText);
+        paused.text = "game paused"; paused.Commit();
         hud.pause_background = SprObj("pause_background", 240, 427, h);
         AudioControllerAI audio = Add<AudioControllerAI>(Obj("audio_controller", 1000, 520, h));
         audio._cam = cam;

@@ -108,9 +108,12 @@ public static class Host
             if (!seen(s)) continue;
             Color c = s.color;
             float scale = s.transform.lossyScale.x;
-            Engine.output(string.Format(CultureInfo.InvariantCulture, "  sprite {0} {1} {2} rgba {3:0.##},{4:0.##},{5:0.##},{6:0.##}{7}",
+            float turn = s.transform.eulerAngles.z;
+            if (turn > 180) turn -= 360;
+            Engine.output(string.Format(CultureInfo.InvariantCulture, "  sprite {0} {1} {2} rgba {3:0.##},{4:0.##},{5:0.##},{6:0.##}{7}{8}",
                 s.name, SpriteName(s), P(s.transform.position), c.r, c.g, c.b, c.a,
-                Mathf.Abs(scale - 1) > 0.005f ? string.Format(CultureInfo.InvariantCulture, " scale {0:0.##}", scale) : ""));
+                Mathf.Abs(scale - 1) > 0.005f ? string.Format(CultureInfo.InvariantCulture, " scale {0:0.##}", scale) : "",
+                Mathf.Abs(turn) > 0.5f ? string.Format(CultureInfo.InvariantCulture, " turned {0:0}", turn) : ""));
         }
         foreach (tk2dTextMesh t in UnityEngine.Object.FindObjectsOfType(typeof(tk2dTextMesh)))
             if (seen(t)) Engine.output(string.Format("  text {0} {1}: {2}", t.name, P(t.transform.position), t.CommittedText));
