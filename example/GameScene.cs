@@ -394,8 +394,7 @@ public static class GameScene
 
     static GameObject Prefab(string name, string tag, int layer, System.Action<GameObject> build)
     {
-        GameObject go = SceneKit.Make(name, 0, 0, null, tag, layer);
-        Engine.Prefab(go);                              // first, so the template itself gets no Awake
+        GameObject go = SceneKit.Prefab(name, 0, 0, tag, layer);  // first, so the template itself gets no Awake
         build(go);
         SceneKit.FillBlanks(go);
         return go;
