@@ -108,8 +108,8 @@ public static class GameScene
                    cloudBottom = SprRoot("openCloud_bottom", 332.8f, 150);
         GameObject chalk = SprRoot("chalkboard", 240, 560);
         Add<ChalkBoardAI>(chalk)._board = chalk.GetComponent<tk2dSprite>();
-        GameObject goalWall = Root("goal_wall", 240, 230, "physicWall");
-        Box(goalWall, 480, 20);
+        GameObject goalWall = Root("goal_wall", 240, 140, "physicWall");   // top at 240; deep, so no falling bubble passes through in one step
+        Box(goalWall, 480, 200);
         goalWall.SetActiveRecursively(false);
 
         NextChallengeListAI next = Add<NextChallengeListAI>(Root("next_challenge", 240, 0));
@@ -220,7 +220,7 @@ public static class GameScene
         }
 
         GameObject ib = Root("item_bird", -600, 300, null, PlayerAI.carrierBirdLayer);
-        Body(ib); Box(ib, 70, 50);
+        Body(ib); Box(ib, 70, 50, true);                // birds are tapped, and push nothing
         CarrierBirdItemAI itemBird = Add<CarrierBirdItemAI>(ib);
         Add<CarrierDelegate>(ib);
         itemBird._birdGroup = Obj("bird_group", 0, 0, ib);
@@ -381,7 +381,7 @@ public static class GameScene
     {
         return Prefab("carrier_bird", null, PlayerAI.carrierBirdLayer, go =>
         {
-            Body(go); Box(go, 70, 50);
+            Body(go); Box(go, 70, 50, true);
             CarrierAI c = Add<CarrierAI>(go);
             Add<CarrierDelegate>(go);
             c._aSprite = Anim("blue_bird", 0, 0, go);

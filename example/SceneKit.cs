@@ -26,11 +26,13 @@ public static class SceneKit
         return (T)go.AddComponent(typeof(T));
     }
 
-    /// <summary>An object with a w x h box collider, so a tap at its position hits it by name.</summary>
+    /// <summary>An object with a w x h box collider, so a tap at its position hits it by name; a
+    /// trigger, so it pushes nothing that falls or flies past.</summary>
     public static BoxCollider Button(string name, float x, float y, float w, float h, Transform parent = null)
     {
         BoxCollider box = Add<BoxCollider>(Make(name, x, y, parent));
         box.size = new Vector3(w, h, 1);
+        box.isTrigger = true;
         return box;
     }
 

@@ -232,7 +232,7 @@ public class HazardTests
     [Fact]
     public void Lightning_bolt_on_a_carried_animal_electrifies_it_and_neighbours_within_50_which_leave_the_boat()
     {
-        using (GameRun run = Level(3))
+        using (GameRun run = Level(3, null, 2))
         {
             RainDrop_AI a = Falling(run, r => Kind(r) >= 2);
             Assert.True(Catch(run, a, 25));

@@ -99,6 +99,8 @@ public class LevelTests
             BubbleObjectAI[] bubbles = All<BubbleObjectAI>();
             Assert.Single(bubbles, b => b.levelTextMesh != null && b.levelTextMesh.CommittedText == "1");
             Assert.Equal(new[] { "lion_texture", "monkey_texture" }, bubbles.Select(b => b.animal1.CurrentSpriteName).Where(s => s != null).OrderBy(s => s));
+            Assert.All(bubbles, b => Assert.InRange(b.transform.position.y, 240, 854));     // at rest on the goal wall
+            Assert.Contains(run.Since(from), l => l == "sound crate_floor" || l == "sound crate_crate");
             Assert.Equal(2, run.Since(from).Count(l => l == "sound sound1"));
             Assert.True(pl._chalkboard.active && pl._chalkboard.GetComponent<tk2dSprite>().color.a > 0.95f);
             GameObject card = GameObject.FindGameObjectWithTag("instruction");
@@ -117,6 +119,7 @@ public class LevelTests
             Assert.Null(GameObject.FindGameObjectWithTag("instruction"));
             run.Do("wait 1.2");
             Assert.Equal(800, next.transform.position.x, 1);
+            Assert.Empty(All<BubbleObjectAI>());
             Assert.False(pl.openCloud_top.active || pl.openCloud_middle.active || pl.openCloud_bottom.active);
             Assert.Equal(0, pl._mesh.transform.localPosition.x);
             hudAI hud = GameRun.Find<hudAI>();

@@ -109,17 +109,17 @@ public class SummaryTests
         using (GameRun run = new GameRun(2))
         {
             run.Do("wait 2.5");
-            SetTable(5000, 1000, 150, 100, 50);
+            SetTable(5000, 1000, 50, 40, 30);
             PlayerPrefs.SetString("game difficulty", "easy");
             run.Do(Play, "wait 8", Begin);
             GameSummaryAI sum = Sum();
             HighScoreEntryAI entry = Entry();
             Until(run, () => entry._entering, 120);
             int score = Pl().score;
-            Assert.InRange(score, 151, 999);
+            Assert.InRange(score, 51, 999);
             Assert.True(sum._done.active);
             run.Do("type xyz", Done, "wait 0.1");
-            AssertSavedRows(new[] { "R1", "R2", "XYZ", "R3", "R4" }, new[] { 5000, 1000, score, 150, 100 },
+            AssertSavedRows(new[] { "R1", "R2", "XYZ", "R3", "R4" }, new[] { 5000, 1000, score, 50, 40 },
                             new[] { "b1", "b2", "_badge_easy2", "b3", "b4" });
             Assert.False(sum._highScoreEntry.active);
             Assert.Equal("XYZ", sum._intitials3.CommittedText);
@@ -135,8 +135,8 @@ public class SummaryTests
             run.Do("wait 0.1");
             Assert.Equal("XYZ", Text("initials3"));
             Assert.Equal(S7(score), Text("score3"));
-            Assert.Equal("0000150", Text("score4"));
-            Assert.Equal("0000100", Text("score5"));
+            Assert.Equal("0000050", Text("score4"));
+            Assert.Equal("0000040", Text("score5"));
         }
     }
 

@@ -1,6 +1,6 @@
 // Stand-in for UnityEngine's physics (the engine is not available here): 2D (x, y) box and sphere
 // colliders, OverlapSphere, rigidbodies moved by their velocity each fixed step, and the collision
-// and trigger messages of overlapping pairs. There is no collision response.
+// and trigger messages of overlapping pairs, and the plainest collision response (push out, no bounce).
 using System;
 using System.Collections.Generic;
 
@@ -124,6 +124,16 @@ namespace UnityEngine
 
         bool Frozen(RigidbodyConstraints c) { return (constraints & c) != 0; }
 
+        /// <summary>Pushed by `by`, unless frozen on that axis; the velocity into the push is lost.</summary>
+        internal void Push(Vector2 by)
+        {
+            if (Frozen(RigidbodyConstraints.FreezePositionX)) by.x = 0;
+            if (Frozen(RigidbodyConstraints.FreezePositionY)) by.y = 0;
+            transform.position += (Vector3)by;
+            if (velocity.x * by.x < 0) velocity.x = 0;
+            if (velocity.y * by.y < 0) velocity.y = 0;
+        }
+
         internal void Move(float dt)
         {
             if (isKinematic) return;
@@ -185,7 +195,7 @@ namespace UnityEngine
 
         /// <summary>One fixed step: bodies move, then each overlapping pair gets its messages. A pair
         /// where a side is a trigger gets OnTrigger* if a side has a rigidbody; otherwise it gets
-        /// OnCollision* if a side has a non-kinematic rigidbody.</summary>
+        /// OnCollision* if a side has a non-kinematic rigidbody, and then the response.</summary>
         internal static void Step(float dt)
         {
             foreach (Rigidbody rb in bodies.ToArray())
@@ -220,6 +230,28 @@ namespace UnityEngine
                 Send(pair.Key.Item1, pair.Key.Item2, pair.Value, stay ? "Stay" : "Enter");
             }
             touching = now;
+            foreach (var pair in now)
+                if (!pair.Value) Separate(pair.Key.Item1, pair.Key.Item2);
+        }
+
+        /// <summary>The response, on the pair as the messages left it: a non-kinematic body is pushed
+        /// out of a non-trigger collider along the shortest way (circles taken as their boxes), with
+        /// no bounce; between two such bodies, each takes half.</summary>
+        static void Separate(Collider a, Collider b)
+        {
+            if (!a.Live || !b.Live || a.isTrigger || b.isTrigger) return;
+            Rigidbody ra = a.attachedRigidbody, rb = b.attachedRigidbody;
+            if (ra != null && ra.isKinematic) ra = null;
+            if (rb != null && rb.isKinematic) rb = null;
+            if ((ra == null && rb == null) || ra == (object)rb) return;
+            a.Measure(); b.Measure();
+            Vector2 d = a.c - b.c;
+            float ox = a.half.x + a.r + b.half.x + b.r - Math.Abs(d.x), oy = a.half.y + a.r + b.half.y + b.r - Math.Abs(d.y);
+            if (ox <= 0 || oy <= 0) return;
+            Vector2 push = ox < oy ? new Vector2(d.x < 0 ? -ox : ox, 0) : new Vector2(0, d.y < 0 ? -oy : oy);
+            float share = ra != null && rb != null ? 0.5f : 1;
+            if (ra != null) ra.Push(push * share);
+            if (rb != null) rb.Push(push * -share);
         }
 
         static void Send(Collider a, Collider b, bool trigger, string phase)
