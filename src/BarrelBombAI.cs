@@ -3,8 +3,8 @@
  * rigidbody velocity set in FixedUpdate. It can ride the boat as its child, sliding and rolling
  * with the boat's tilt. After sliding more than 65 local units it detaches and drops toward the
  * water. drop_bomb places it 900 high above the boat's x. Hitting a shark trigger starts that
- * shark's bombHit coroutine and resets the barrel. Start deactivates the GameObject, so nothing
- * moves until it is reactivated.
+ * shark's bombHit coroutine and resets the barrel. Start parks it dead, so nothing moves until
+ * drop_bomb.
  */
 using System;
 using UnityEngine;
@@ -158,11 +158,12 @@ public class BarrelBombAI : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// Parks the barrel off-screen and marks it dead. The onBoat and fallingToWater flags and the
-	/// parent are left unchanged.
+	/// Parks the barrel off-screen, marks it dead and clears the ride, so drop_bomb can use it
+	/// again. The parent is left unchanged.
 	/// </summary>
 	public virtual void  reset (){
 		_isDead = true;
+		onBoat = fallingToWater = rigidbody.isKinematic = false;
 		transform.position = new Vector3(-1000,-1000,-75);
 	}
 }

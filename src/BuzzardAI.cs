@@ -38,8 +38,8 @@ public class BuzzardAI : MonoBehaviour
 				}
 			} else {
 				// Random.Range(0, 10000) returns values 0 to 9999, so 9991 to 9999 gives a 0.09%
-				// chance per frame to spawn.
-				if (Random.Range (0, 10000) > 9990) {
+				// chance per frame to spawn; not during the hit pause, while the hit sprite shows.
+				if (Random.Range (0, 10000) > 9990 && !_hitSprite.gameObject.active) {
 					activate_me ();
 				}
 			}

@@ -32,6 +32,7 @@ public class ChalkBoardAI : MonoBehaviour
 
     public void show_me()
     {
+        _board.gameObject.active = true;
         _showing = true;
     }
 }

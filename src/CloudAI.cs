@@ -179,7 +179,7 @@ public class CloudAI : MonoBehaviour {
         GameObject bolt = (GameObject)Instantiate(lightningZap, new UnityEngine.Vector3(0, 0, 30), UnityEngine.Quaternion.identity);
         bolt.transform.parent = transform;
         bolt.transform.localPosition = new UnityEngine.Vector3(UnityEngine.Random.Range(-10, 10), 0, 30);
-        int hscale = UnityEngine.Random.Range(-1, 1);
+        int hscale = UnityEngine.Random.Range(0, 2) * 2 - 1;
         UnityEngine.Vector3 s = bolt.transform.localScale;
         s.x = hscale;
         bolt.transform.localScale = s;

@@ -789,15 +789,15 @@ public class GameSummaryAI : MonoBehaviour {
 		else {
 			// The score bands split the fifth-place high score into thirds. For example, if "high
 			// score_5" is 90000, then score_inc is 30000, so scores under 30000 get the bottom
-			// badge, scores between 30000 and 60000 the middle badge, and scores above 60000 the
-			// top badge. Integer division drops any remainder.
+			// badge, scores from 30000 to under 60000 the middle badge, and 60000 or more the top
+			// badge. Integer division drops any remainder.
 			var score_inc = PlayerPrefs.GetInt("high score_5") / 3;
 			var my_score = _playerAISCRIPT.score;
 			if (my_score < score_inc)
 				_badgeID = "_badge_bottom";
-			else if (my_score > score_inc && my_score < score_inc * 2)
+			else if (my_score >= score_inc && my_score < score_inc * 2)
 				_badgeID = "_badge_middle";
-			else if (my_score > score_inc * 2)
+			else if (my_score >= score_inc * 2)
 				_badgeID = "_badge_top";
 		}
 		

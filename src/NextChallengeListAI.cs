@@ -158,7 +158,7 @@ public class NextChallengeListAI : MonoBehaviour {
 				GameObject goalObject = (GameObject) Instantiate(bubbleObject, myPos, Quaternion.identity);
 				((BubbleObjectAI) goalObject.GetComponent(typeof(BubbleObjectAI))).set_animal(gi._type);
 				Quaternion rotation = goalObject.transform.rotation;
-				rotation.z = Random.Range(0, 360);
+				rotation = Quaternion.Euler(0, 0, Random.Range(0, 360));
 				goalObject.transform.rotation = rotation;
 				goalObject.rigidbody.AddTorque(new Vector3(Random.Range(-5, 5), 0, Random.Range(-5, 5)), ForceMode.Impulse);
 				counter += 130;

@@ -803,9 +803,9 @@ public class PlayerAI : MonoBehaviour
 						gi.hasSkulls = goalNode.Attributes["skulls"].Value;
 
 					}
-					if(goalNode.Attributes["buzzard"] != null)
+					if(goalNode.Attributes["buzzards"] != null)
 					{
-						gi.hasBuzzard = goalNode.Attributes["buzzard"].Value;
+						gi.hasBuzzard = goalNode.Attributes["buzzards"].Value;
 
 					}
 					
@@ -817,8 +817,12 @@ public class PlayerAI : MonoBehaviour
 
             }
 
-            UnityScript.Lang.Array aa = (UnityScript.Lang.Array)this.goal_groups[3];
+            UnityScript.Lang.Array aa = (UnityScript.Lang.Array)this.goal_groups[0];
 
+            this.reset_game();
+            this.initialize_game();
+            this._chalkboard.gameObject.active = true;
+            ((ChalkBoardAI)this._chalkboard.GetComponent(typeof(ChalkBoardAI))).show_me();
         }
     }
 
@@ -984,7 +988,6 @@ public class PlayerAI : MonoBehaviour
         }
 
          
-        // Only this local path goes on to reset the game, initialize it and show the chalkboard.
         this.reset_game();
 		this.initialize_game();
 		
@@ -1246,9 +1249,12 @@ public class PlayerAI : MonoBehaviour
         bool b = true;
         
         if (!PlayerAI._levelWon) {
-            for (int i = 0; i < this._animals.length; i = (i + 1))
+            // A copy is swept: handle_matches takes each pair out of _animals at once, which would
+            // move the items after it past the index. A removed item can no longer match.
+            object[] sweep = System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Cast<object>(this._animals));
+            for (int i = 0; i < sweep.Length; i = (i + 1))
             {
-                UnityEngine.GameObject ggg = (UnityEngine.GameObject)this._animals[i];
+                UnityEngine.GameObject ggg = (UnityEngine.GameObject)sweep[i];
                 if (ggg)
                 {
                     RainDrop_AI ai = (RainDrop_AI)ggg.GetComponent(typeof(RainDrop_AI));
@@ -1326,7 +1332,7 @@ public class PlayerAI : MonoBehaviour
 
     }
 	/// <summary>
-	/// A goal slot counts as complete only when its counter equals gi.needed exactly. The
+	/// A goal slot counts as complete once its counter reaches gi.needed. The
 	/// *_goal_done flags make the particle and the sounds fire once per level even though this runs
 	/// after every sweep.
 	/// </summary>
@@ -1340,7 +1346,7 @@ public class PlayerAI : MonoBehaviour
 				GoalObjectAI goai = (GoalObjectAI)gi.go.GetComponent(typeof(GoalObjectAI));
 				var t = gi._type;
 				if(t == "monkey"){
-					if(this.monkey_count == gi.needed){
+					if(this.monkey_count >= gi.needed){
 						
 						gi.completed = 1;
 						if(!this.monkey_goal_done)
@@ -1357,7 +1363,7 @@ public class PlayerAI : MonoBehaviour
 					}
 				} else if(t == "lion"){
 					
-					if(this.lion_count == gi.needed){
+					if(this.lion_count >= gi.needed){
 						
 						gi.completed = 1;
 						if(!this.lion_goal_done)
@@ -1373,7 +1379,7 @@ public class PlayerAI : MonoBehaviour
 					}
 				} else if(t == "elephant"){
 					
-					if(this.elephant_count == gi.needed){
+					if(this.elephant_count >= gi.needed){
 						
 						gi.completed = 1;
 						if(!this.elephant_goal_done)
@@ -1389,7 +1395,7 @@ public class PlayerAI : MonoBehaviour
 					
 				} else if(t == "giraffe"){
 					
-					if(this.giraffe_count == gi.needed){
+					if(this.giraffe_count >= gi.needed){
 						
 						gi.completed = 1;
 						if(!this.giraffe_goal_done)
@@ -1405,7 +1411,7 @@ public class PlayerAI : MonoBehaviour
 					}
 				} else if(t == "koala"){
 					
-					if(this.koala_count == gi.needed){
+					if(this.koala_count >= gi.needed){
 						
 						gi.completed = 1;
 						if(!this.koala_goal_done)
@@ -1421,7 +1427,7 @@ public class PlayerAI : MonoBehaviour
 					}
 				} else if(t == "rhino"){
 					
-					if(this.rhino_count == gi.needed){
+					if(this.rhino_count >= gi.needed){
 						
 						gi.completed = 1;
 						if(!this.rhino_goal_done)
@@ -1438,7 +1444,7 @@ public class PlayerAI : MonoBehaviour
 					
 				} else if(t == "sheep"){
 					
-					if(this.sheep_count == gi.needed){
+					if(this.sheep_count >= gi.needed){
 						
 						gi.completed = 1;
 						if(!this.sheep_goal_done)
@@ -1454,7 +1460,7 @@ public class PlayerAI : MonoBehaviour
 					}
 				} else if(t == "bear"){
 					
-					if(this.bear_count == gi.needed){
+					if(this.bear_count >= gi.needed){
 						
 						gi.completed = 1;
 						if(!this.bear_goal_done)
@@ -1782,9 +1788,8 @@ public class PlayerAI : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Advances a ring index over the 20-entry pool and returns the first hit object at or after it
-	/// that is not flying. The scan stops before the last entry and does not wrap, so it can return
-	/// null.
+	/// Advances a ring index over the 20-entry pool and returns the first hit object at or after it,
+	/// wrapping round, that is not flying; null only when all of them fly.
 	/// </summary>
 	public virtual GameObject get_next_birdHit()
 	{
@@ -1793,9 +1798,9 @@ public class PlayerAI : MonoBehaviour
 		if(birdHitIndex > this.birdHitArray.length-1)
 			birdHitIndex = 0;
 
-		for(int u = birdHitIndex; u < this.birdHitArray.length-1; u++)
+		for(int n = 0; n < this.birdHitArray.length; n++)
 		{
-			GameObject go = (GameObject)this.birdHitArray[u];
+			GameObject go = (GameObject)this.birdHitArray[(birdHitIndex + n) % this.birdHitArray.length];
 			if(!((BirdHItAI)go.GetComponent(typeof(BirdHItAI)))._isFlying)
 				return go;
 
@@ -2140,9 +2145,7 @@ public class PlayerAI : MonoBehaviour
             this.bandAid.transform.position = new Vector3(lg.transform.position.x, lg.transform.position.y, -1);
             this.bandAid.transform.parent = this._mesh.transform;
             int rz = Random.Range(0, 180);
-            // Writes a raw degree value into the quaternion's z component rather than building a
-            // rotation with Euler.
-            var o = this.bandAid.transform.localRotation; o.z = rz; this.bandAid.transform.localRotation = o;
+            var o = Quaternion.Euler(0, 0, rz); this.bandAid.transform.localRotation = o;
 
             lg.SetActiveRecursively(false);
 

@@ -764,6 +764,7 @@ public class RainDrop_AI : MonoBehaviour
 		h_speed = _playerAIScript.destinationX * -5;
 		b = -speed;
 		b = Mathf.Clamp(b, (float)21, (float)40);
+		v_speed = b;
 	}
 
 	public virtual void activate_match()

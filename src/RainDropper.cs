@@ -374,9 +374,9 @@ public class RainDropper : MonoBehaviour
 		{
 			_birdPoolIndex = 0;
 		}
-		for (int i = _birdPoolIndex; i < GamePoolObject._carrierPool.length - 1; i++)
+		for (int n = 0; n < GamePoolObject._carrierPool.length; n++)
 		{
-			object pooled = GamePoolObject._carrierPool[i];
+			object pooled = GamePoolObject._carrierPool[(_birdPoolIndex + n) % GamePoolObject._carrierPool.length];
 			if (!(pooled is GameObject))
 			{
 				pooled = RuntimeServices.Coerce(pooled, typeof(GameObject));
@@ -397,9 +397,9 @@ public class RainDropper : MonoBehaviour
 		{
 			_aPoolIndex = 0;
 		}
-		for (int i = _aPoolIndex; i < GamePoolObject._animalPool.length - 1; i++)
+		for (int n = 0; n < GamePoolObject._animalPool.length; n++)
 		{
-			object pooled = GamePoolObject._animalPool[i];
+			object pooled = GamePoolObject._animalPool[(_aPoolIndex + n) % GamePoolObject._animalPool.length];
 			if (!(pooled is GameObject))
 			{
 				pooled = RuntimeServices.Coerce(pooled, typeof(GameObject));

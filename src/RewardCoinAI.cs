@@ -82,12 +82,15 @@ public class RewardCoinAI : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// Unlike Update, this does not clear continue_ok, so a later tap or timeout can start
-	/// showNextGoal again.
+	/// Like Update's tap, this continues only while the summary waits, and clears continue_ok.
 	/// </summary>
 	public virtual void OnTap()
 	{
-		_playerAIScript.StartCoroutine(_playerAIScript.showNextGoal());
+		if(continue_ok)
+		{
+			continue_ok = false;
+			_playerAIScript.StartCoroutine(_playerAIScript.showNextGoal());
+		}
 	}
 	
 	public virtual void hide_reward()

@@ -159,7 +159,7 @@ public class SawfishAI : MonoBehaviour {
 				sawfish.scale = new Vector3(1,1,1);
 				whichSide = 1; 
 				 //jump
-				 jump_from_left(); 
+				 jump_from_right(); 
 				
 			}
 			

@@ -513,6 +513,7 @@ public class SharkAI : MonoBehaviour {
 				transform.position = _pos;
 					
 				_targetY = _surfaceY; 
+				_sprite.collider.enabled = false; 
 				yield return new WaitForSeconds(1);
 				
 				

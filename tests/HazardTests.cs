@@ -207,6 +207,22 @@ public class HazardTests
         }
     }
 
+    [Fact]
+    public void Shark_that_bites_from_the_left_wanders_back_with_its_bite_off()
+    {
+        using (GameRun run = Level(5, null, 2))
+        {
+            Quiet();
+            Carry(run, 2, 0);
+            SharkAI shark = GameRun.Find<SharkAI>();
+            run.Do("axis Horizontal -1");                               // the boat waits at the left edge
+            Assert.True(Until(run, () => run.Saw("sound sharkWarningSound"), 120));
+            Assert.True(shark.transform.position.x < pl.transform.position.x);
+            Assert.True(Until(run, () => shark._isWandering, 8));
+            Assert.False(shark._sprite.collider.enabled);
+        }
+    }
+
     static IEnumerable<Transform> Blood() { return All<Transform>().Where(t => t.name.StartsWith("blood_particles") && t.gameObject.active); }
 
     [Fact]
@@ -232,7 +248,7 @@ public class HazardTests
     [Fact]
     public void Lightning_bolt_on_a_carried_animal_electrifies_it_and_neighbours_within_50_which_leave_the_boat()
     {
-        using (GameRun run = Level(3, null, 2))
+        using (GameRun run = Level(3, null, 3))
         {
             RainDrop_AI a = Falling(run, r => Kind(r) >= 2);
             Assert.True(Catch(run, a, 25));

@@ -584,6 +584,42 @@ public class LevelTests
         }
     }
 
+    [Fact]
+    public void One_sweep_matches_every_pair_on_board_and_a_goal_passed_by_two_pairs_is_still_met()
+    {
+        using (GameRun run = Play())
+        {
+            PlayerAI pl = Pl;
+            // Carried in order a, b, c, d: a pairs with c on its right; b pairs only from itself, with d below right.
+            RainDrop_AI[] m = { Pooled(run, 2), Pooled(run, 2), Pooled(run, 2), Pooled(run, 2) };
+            Vector3[] at = { new Vector3(-75, 25, 0), new Vector3(25, 75, 0), new Vector3(-25, 25, 0), new Vector3(75, 25, 0) };
+            for (int i = 0; i < 4; i++) { m[i].anchor_me(); m[i].canMatch = true; m[i].transform.localPosition = at[i]; }
+            int from = run.lines.Count;
+            pl.check_all_matches();
+            Assert.All(m, r => Assert.False(r.gameObject.active));
+            Assert.Equal(2, pl.monkey_count);
+            Assert.Equal(1, pl.goals.Cast<GoalItem>().Single(g => g._type == "monkey").completed);
+            Assert.Contains("sound _goalMatchSound", run.Since(from));
+        }
+    }
+
+    [Fact]
+    public void Drop_tick_takes_a_free_pooled_animal_in_the_last_slot_and_wraps_round_to_one_before_the_index()
+    {
+        using (GameRun run = Play())
+        {
+            RainDropper dropper = GameRun.Find<RainDropper>();
+            RainDrop_AI[] pool = GamePoolObject._animalPool.Cast<GameObject>().Select(g => g.GetComponent<RainDrop_AI>()).ToArray();
+            RainDrop_AI last = pool[pool.Length - 1], early = pool[3];
+            foreach (RainDrop_AI r in pool) r._isActive = r != last;
+            dropper._aPoolIndex = pool.Length - 2;
+            Assert.Same(last.gameObject, dropper.get_next_animal());
+            last._isActive = true;
+            early._isActive = false;
+            Assert.Same(early.gameObject, dropper.get_next_animal());
+        }
+    }
+
     [Theory]
     [InlineData(2, "monkey", "monkeySound")]
     [InlineData(3, "lion", "lionSound")]
