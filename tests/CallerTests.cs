@@ -1,4 +1,4 @@
-// Parts that a caller starts (JOBS.md C1-C9): each in the running scene the example host builds,
+// Parts that a caller starts: each in the running scene the example host builds,
 // through the call a caller would make.
 using System;
 using System.Globalization;
@@ -37,7 +37,7 @@ public class CallerTests
 
     static void Near(Vector3 want, Vector3 got, float by = 0.5f) { Assert.True(Vector3.Distance(want, got) < by, "want " + want + ", got " + got); }
 
-    // ---- C1 ----------------------------------------------------------------------------------
+    // ---- bombs ----
 
     [Fact]
     public void Bomb_then_corner_tap_drops_every_barrel_from_900_above_the_boat()
@@ -80,7 +80,7 @@ public class CallerTests
         }
     }
 
-    // ---- C2, C3 ------------------------------------------------------------------------------
+    // ---- buoy and stump ----
 
     [Fact]
     public void Buoy_shows_the_level_and_drifts_from_x_minus10_to_10_on_each_call()
@@ -129,7 +129,7 @@ public class CallerTests
         }
     }
 
-    // ---- C4 ----------------------------------------------------------------------------------
+    // ---- hit birds ----
 
     [Fact]
     public void Hit_birds_fly_to_their_gauge_icon_with_their_colour_and_go_home()
@@ -186,7 +186,7 @@ public class CallerTests
         }
     }
 
-    // ---- C5 ----------------------------------------------------------------------------------
+    // ---- tally tokens ----
 
     // Steps until the token is gone; the score it added in its last frame.
     static int Arrival(GameRun run, PlayerAI pl, MonoBehaviour token)
@@ -226,7 +226,7 @@ public class CallerTests
         }
     }
 
-    // ---- C6 ----------------------------------------------------------------------------------
+    // ---- rain particles ----
 
     [Fact]
     public void Rain_particles_fall_from_900_and_start_again_at_the_top()
@@ -256,7 +256,7 @@ public class CallerTests
         }
     }
 
-    // ---- C7 ----------------------------------------------------------------------------------
+    // ---- carrier bird items ----
 
     [Theory]
     [InlineData(0, "item_hammer", "sound hammerSound")]
@@ -306,7 +306,7 @@ public class CallerTests
         }
     }
 
-    // ---- C8 ----------------------------------------------------------------------------------
+    // ---- next hints ----
 
     [Fact]
     public void Next_hints_show_the_two_animals_by_id()
@@ -325,7 +325,7 @@ public class CallerTests
         }
     }
 
-    // ---- C9 ----------------------------------------------------------------------------------
+    // ---- scene-only components ----
 
     [Fact]
     public void Spinning_animals_fall_spin_and_wrap_and_orbit_camera_follows_the_axes()

@@ -1,4 +1,4 @@
-// Hazards, carrier-bird powers, pause and volume (JOBS.md G10-G17), then the rules they rest on.
+// Hazards, carrier-bird powers, pause and volume, then the rules they rest on.
 // A later level is reached by the game's own state: while the first intro is being built, the goal
 // index and level counters are set as a won previous level leaves them.
 using System;
@@ -105,7 +105,7 @@ public class HazardTests
 
     CarrierInterfaceAI Panel() { return pl._carrierInterfaceScript; }
 
-    // ---- G10-G17 through play ------------------------------------------------------------------
+    // ---- through play ------------------------------------------------------------------------
 
     [Fact]
     public void Skull_caught_on_the_boat_gets_angry_and_explodes_throwing_off_all_carried_for_one_damage()

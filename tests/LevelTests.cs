@@ -1,4 +1,4 @@
-// Game scene jobs G1-G6 (level intro, steering, catch and stack, match, level won, clock) and the
+// Game scene (level intro, steering, catch and stack, match, level won, clock) and the
 // rules they rest on, each started from the title screen through the example host.
 using System;
 using System.Collections.Generic;
@@ -80,7 +80,7 @@ public class LevelTests
         run.Do("axis Horizontal 0");
     }
 
-    // ---- G1 ----
+    // ---- level intro ----
 
     [Fact]
     public void Level_intro_builds_goal_slots_bubbles_chalkboard_card_and_ready_then_a_tap_starts_play()
@@ -138,7 +138,7 @@ public class LevelTests
         }
     }
 
-    // ---- G2 ----
+    // ---- steering ----
 
     [Fact]
     public void Arrow_axis_moves_and_tilts_the_boat_and_keeps_it_within_64_to_416()
@@ -179,7 +179,7 @@ public class LevelTests
         }
     }
 
-    // ---- G3 ----
+    // ---- catch and stack ----
 
     [Fact]
     public void Caught_animal_snaps_into_nearest_slot_scores_10_stacks_and_a_missed_one_costs_125()
@@ -223,7 +223,7 @@ public class LevelTests
         }
     }
 
-    // ---- G4 ----
+    // ---- match ----
 
     [Fact]
     public void Matched_pairs_vanish_in_hearts_score_100_show_a_rising_count_and_turn_their_goal_slot_into_a_star()
@@ -265,7 +265,7 @@ public class LevelTests
         }
     }
 
-    // ---- G5 ----
+    // ---- level won ----
 
     [Fact]
     public void Won_level_shows_score_sun_island_tallies_carried_animals_and_clock_then_bronze_then_next_goals()
@@ -315,7 +315,7 @@ public class LevelTests
         }
     }
 
-    // ---- G6 ----
+    // ---- clock ----
 
     [Fact]
     public void Clock_drops_100_a_second_from_3s_turns_red_under_2000_beeps_under_1000_and_ends_the_game_at_0()

@@ -59,7 +59,6 @@ public class SummaryTests
         }
     }
 
-    // G7
     [Fact]
     public void Game_over_sinks_the_boat_then_summary_shows_score_rank_and_table_and_back_goes_to_title()
     {
@@ -102,7 +101,6 @@ public class SummaryTests
         }
     }
 
-    // G8
     [Fact]
     public void High_score_entry_puts_typed_initials_at_its_place_shifts_rows_saves_and_title_shows_it()
     {
@@ -140,7 +138,7 @@ public class SummaryTests
         }
     }
 
-    // G9: the game is brought to its last goal group (as after level 7's win), with the medals of
+    // The game is brought to its last goal group (as after level 7's win), with the medals of
     // the earlier levels; the group is won through the script's match path.
     [Fact]
     public void Game_won_clears_play_bursts_stars_and_summary_shows_time_medals_score_rank_and_top_five()

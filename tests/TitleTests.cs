@@ -23,7 +23,6 @@ public class TitleTests
         Assert.Equal(badge, SpriteName("badge" + row));
     }
 
-    // T1
     [Fact]
     public void Title_opens_with_music_seeded_table_sliding_title_and_eight_drifting_clouds()
     {
@@ -124,7 +123,6 @@ public class TitleTests
         }
     }
 
-    // T2
     [Fact]
     public void Options_choice_is_saved_and_shown_on_next_launch()
     {
@@ -235,7 +233,6 @@ public class TitleTests
         }
     }
 
-    // T3
     [Fact]
     public void Quit_plays_hammer_and_explosion_and_ends_program_half_a_second_later()
     {
@@ -254,7 +251,6 @@ public class TitleTests
         }
     }
 
-    // T4
     [Fact]
     public void Play_hides_ad_stops_music_closes_curtains_shows_loading_bird_and_loads_game_after_2s()
     {
