@@ -179,10 +179,10 @@ public class RainDrop_AI : MonoBehaviour
 		_isActive = false;
 		collider.isTrigger = true;
 		_props.StartCoroutine_Auto(_props.show_big_eyes());
-		Vector3 b = transform.position;
-		b.z = -40;
-		transform.position = b;
-		((tk2dBaseSprite)sprite).scale = new Vector3(1.5f, 1.5f, (float)1);
+		Vector3 matchPos = transform.position;
+		matchPos.z = -40;
+		transform.position = matchPos;
+		sprite.scale = new Vector3(1.5f, 1.5f, 1);
 		_goingToHeaven = true;
 		yield return new WaitForSeconds(0.25f);
 		sprite.gameObject.active = false;
@@ -200,13 +200,10 @@ public class RainDrop_AI : MonoBehaviour
 		_isRunning = true;
 		_fadingOut = false;
 		myScale = 1;
-		((tk2dBaseSprite)sprite).color = new Color((float)1, (float)1, (float)1, (float)1);
-		int a = -30;
-		Vector3 b = ((Component)sprite).transform.position;
-		float c;
-		b.z = c = a;
-		Vector3 d;
-		((Component)sprite).transform.position = d = b;
+		sprite.color = new Color(1, 1, 1, 1);
+		Vector3 spritePos = sprite.transform.position;
+		spritePos.z = -30;
+		sprite.transform.position = spritePos;
 		rigidbody.isKinematic = false;
 		constrain_rigidBody();
 	}
@@ -219,7 +216,7 @@ public class RainDrop_AI : MonoBehaviour
 		h_speed = 0;
 		v_speed = 0;
 		transform.parent = null;
-		((tk2dBaseSprite)sprite).scale = new Vector3((float)1, (float)1, (float)1);
+		sprite.scale = new Vector3(1, 1, 1);
 		transform.position = homePosition;
 		rigidbody.isKinematic = false;
 		rigidbody.velocity = Vector3.zero;
@@ -228,8 +225,8 @@ public class RainDrop_AI : MonoBehaviour
 		_wasHit = false;
 		_canHaveStacker = true;
 		canMatch = false;
-		if ((bool)collider) ((Collider)collider).isTrigger = false;
-		((Component)this).gameObject.SetActiveRecursively(false);
+		if (collider) collider.isTrigger = false;
+		gameObject.SetActiveRecursively(false);
 	}
 
 	public virtual void set_speed(float amount)
@@ -247,76 +244,47 @@ public class RainDrop_AI : MonoBehaviour
 	/// </summary>
 	public virtual void LateUpdate()
 	{
-		if (_isRunning && !PlayerAI._levelWon && (bool)rigidbody)
+		if (_isRunning && !PlayerAI._levelWon && rigidbody)
 		{
-			float a;
-			Vector3 b;
-			float c;
-			Vector3 d;
-			int g;
-			Vector3 l;
-			int s;
-			Vector3 t;
 			if (!_gameIsPaused)
 			{
 				// Kinematic bodies and pieces in a collision-stay window keep their current
 				// velocity.
 				if (!_collisionStay && !rigidbody.isKinematic)
 				{
-					a = speed + v_speed;
-					b = rigidbody.velocity;
-					float w;
-					b.y = w = a;
-					Vector3 x;
-					rigidbody.velocity = x = b;
-					c = h_speed;
-					d = rigidbody.velocity;
-					float y;
-					d.x = y = c;
-					Vector3 z;
-					rigidbody.velocity = z = d;
+					Vector3 velocity = rigidbody.velocity;
+					velocity.y = speed + v_speed;
+					rigidbody.velocity = velocity;
+					velocity = rigidbody.velocity;
+					velocity.x = h_speed;
+					rigidbody.velocity = velocity;
 				}
 			}
 			else if (!rigidbody.isKinematic)
 			{
-				g = 0;
-				l = rigidbody.velocity;
-				float @as;
-				l.y = @as = g;
-				Vector3 by;
-				rigidbody.velocity = by = l;
-				s = 0;
-				t = rigidbody.velocity;
-				float @do;
-				t.x = @do = s;
-				Vector3 dr;
-				rigidbody.velocity = dr = t;
+				Vector3 velocity = rigidbody.velocity;
+				velocity.y = 0;
+				rigidbody.velocity = velocity;
+				velocity = rigidbody.velocity;
+				velocity.x = 0;
+				rigidbody.velocity = velocity;
 			}
 		}
 	}
 
 	public virtual void Update()
 	{
-		bool qx = true;
 		if (!_gameIsPaused)
 		{
-			int a;
-			float b;
-			Vector3 c;
-			int d;
-			Vector3 g;
-			if (_fadingOut) ((tk2dBaseSprite)sprite).color = Color.Lerp(((tk2dBaseSprite)sprite).color, new Color((float)1, (float)1, (float)1, (float)0), Time.deltaTime * 5);
+			if (_fadingOut) sprite.color = Color.Lerp(sprite.color, new Color(1, 1, 1, 0), Time.deltaTime * 5);
 			else if (_goingToHeaven)
 			{
 				// _heavenSpeed starts negative and grows each frame, so the piece first dips then
 				// rises, faster on Android.
-				b = transform.position.y + _heavenSpeed;
-				c = transform.position;
-				float s;
-				c.y = s = b;
-				Vector3 t;
-				transform.position = t = c;
-				transform.Translate(Mathf.Sin(_heavenSinCount), (float)0, (float)0);
+				Vector3 heavenPos = transform.position;
+				heavenPos.y = transform.position.y + _heavenSpeed;
+				transform.position = heavenPos;
+				transform.Translate(Mathf.Sin(_heavenSinCount), 0, 0);
 				_heavenSinCount += Time.deltaTime * 2;
 				if (PlayerAI.onAndroid) _heavenSpeed += Time.deltaTime * 20;
 				else _heavenSpeed += Time.deltaTime * 10;
@@ -333,11 +301,11 @@ public class RainDrop_AI : MonoBehaviour
 			{
 				if (_wasHit && _isActive)
 				{
-					((tk2dBaseSprite)sprite).transform.Rotate((float)0, (float)0, -h_speed * Time.deltaTime * 2);
+					sprite.transform.Rotate(0, 0, -h_speed * Time.deltaTime * 2);
 				}
 				// Sideways speed decays slowly toward zero while vertical speed eases back to the
 				// base speed, so a bounce kick fades over a few seconds.
-				h_speed = Mathf.Lerp(h_speed, (float)0, Time.deltaTime * 0.15f);
+				h_speed = Mathf.Lerp(h_speed, 0, Time.deltaTime * 0.15f);
 				v_speed = Mathf.Lerp(v_speed, speed, Time.deltaTime * 2);
 				count += Time.deltaTime * 15;
 				// Drops (type 0) are exempt here; other pieces below y -20 are recycled.
@@ -354,14 +322,11 @@ public class RainDrop_AI : MonoBehaviour
 				// Anchored pieces are held no lower than local y 25, the bottom row of the boat.
 				if (!(transform.localPosition.y >= 25))
 				{
-					d = 25;
-					g = transform.localPosition;
-					float @do;
-					g.y = @do = d;
-					Vector3 dr;
-					transform.localPosition = dr = g;
+					Vector3 anchoredPos = transform.localPosition;
+					anchoredPos.y = 25;
+					transform.localPosition = anchoredPos;
 				}
-				((tk2dBaseSprite)sprite).transform.localRotation = Quaternion.Slerp(transform.localRotation, Quaternion.Euler((float)0, (float)0, (float)0), Time.deltaTime * 12);
+				sprite.transform.localRotation = Quaternion.Slerp(transform.localRotation, Quaternion.Euler(0, 0, 0), Time.deltaTime * 12);
 				// Matching is allowed 0.25 s after anchoring, then the deadline is pushed far
 				// ahead so the check triggers only once per anchoring.
 				if (!(Time.time <= canMatchDelay))
@@ -374,7 +339,7 @@ public class RainDrop_AI : MonoBehaviour
 			if (_isRunning && PlayerAI._levelWon && !dead) deactivate_me();
 			// With _heartDelay 0.15 s apart and scale alternating each beat, the heart pulses
 			// between 0.4 and 0.75.
-			if (_heart.gameObject.active == qx && !(Time.time <= _heartDelay))
+			if (_heart.gameObject.active && !(Time.time <= _heartDelay))
 			{
 				heart_beat();
 				_heartDelay = Time.time + 0.15f;
@@ -383,8 +348,8 @@ public class RainDrop_AI : MonoBehaviour
 			{
 				// Range(0, 2000) excludes 2000, so only 1999 triggers a blink: about one frame in
 				// 2000.
-				a = UnityEngine.Random.Range(0, 2000);
-				if (a > 1998 && ((Component)this).gameObject.active) _props.StartCoroutine_Auto(_props.blink());
+				int blinkRoll = UnityEngine.Random.Range(0, 2000);
+				if (blinkRoll > 1998 && gameObject.active) _props.StartCoroutine_Auto(_props.blink());
 			}
 		}
 	}
@@ -392,7 +357,7 @@ public class RainDrop_AI : MonoBehaviour
 	public virtual void kill_me()
 	{
 		_fadingOut = true;
-		UnityEngine.Object.Destroy(gameObject, (float)3);
+		UnityEngine.Object.Destroy(gameObject, 3);
 	}
 
 	public virtual void show_heart()
@@ -403,40 +368,30 @@ public class RainDrop_AI : MonoBehaviour
 
 	public virtual void tally_heart()
 	{
-		tk2dSprite a = (tk2dSprite)UnityEngine.Object.Instantiate(_heart, _heart.transform.position, Quaternion.identity);
-		((tk2dBaseSprite)a).scale = new Vector3((float)1, (float)1, (float)1);
-		((Component)a).gameObject.AddComponent(typeof(TallyAI));
-		((TallyAI)((Component)a).gameObject.GetComponent(typeof(TallyAI)))._value = 200;
+		tk2dSprite tallyHeart = (tk2dSprite)UnityEngine.Object.Instantiate(_heart, _heart.transform.position, Quaternion.identity);
+		tallyHeart.scale = new Vector3(1, 1, 1);
+		tallyHeart.gameObject.AddComponent(typeof(TallyAI));
+		((TallyAI)tallyHeart.gameObject.GetComponent(typeof(TallyAI)))._value = 200;
 		_heart.gameObject.active = false;
 	}
 
 	public virtual void heart_beat()
 	{
 		_beatCount++;
-		if (_beatCount % 2 == 0) ((tk2dBaseSprite)_heart).scale = new Vector3(0.75f, 0.75f, (float)1);
-		else ((tk2dBaseSprite)_heart).scale = new Vector3(0.4f, 0.4f, (float)1);
+		if (_beatCount % 2 == 0) _heart.scale = new Vector3(0.75f, 0.75f, 1);
+		else _heart.scale = new Vector3(0.4f, 0.4f, 1);
 	}
 
 	public virtual void OnCollisionEnter(Collision col)
 	{
-		Props a = (Props)col.gameObject.GetComponent(typeof(Props));
-		RainDrop_AI b = (RainDrop_AI)col.gameObject.GetComponent(typeof(RainDrop_AI));
-		float c, d;
-		int g, l;
-		float s, t, w, x, y;
-		Vector3 z;
-		int @as;
-		Vector3 by;
-		float @do;
-		Vector3 dr;
-		float go;
-		Vector3 id;
+		Props otherProps = (Props)col.gameObject.GetComponent(typeof(Props));
+		RainDrop_AI otherDrop = (RainDrop_AI)col.gameObject.GetComponent(typeof(RainDrop_AI));
 		// The hit only counts when this piece's centre is more than 0.2 units above the player's;
 		// side or low contact falls through and does nothing.
-		if (((Component)((Component)col.transform)).gameObject.layer == PlayerAI.playerLayer && _isActive && !PlayerAI._isSunken && !PlayerAI._levelWon)
+		if (col.transform.gameObject.layer == PlayerAI.playerLayer && _isActive && !PlayerAI._isSunken && !PlayerAI._levelWon)
 		{
-			c = transform.position.y - col.transform.position.y;
-			if (!(c <= 0.2f))
+			float heightAbovePlayer = transform.position.y - col.transform.position.y;
+			if (!(heightAbovePlayer <= 0.2f))
 			{
 				_wasHit = true;
 				if (_props._type >= 2)
@@ -444,35 +399,28 @@ public class RainDrop_AI : MonoBehaviour
 					// Anchoring first parents the piece to the player mesh, so the localPosition
 					// reads that follow are in boat space, which is where the slot offsets apply.
 					anchor_me();
-					d = 9999;
-					g = 0;
-					for (l = 0; l < slots.length; l++)
+					float nearestDistance = 9999;
+					int nearestSlot = 0;
+					for (int i = 0; i < slots.length; i++)
 					{
 						// Slot offsets are boxed in a UnityScript Array, so each must be unboxed
 						// before the distance test; the nearest of -75, -25, 25, 75 wins, and a
 						// tie keeps the lower index because only a strictly smaller distance
 						// replaces it.
-						s = Boo.Lang.Runtime.RuntimeServices.UnboxSingle(slots[l]);
-						t = Mathf.Abs(transform.localPosition.x - s);
-						if (!(t >= d))
+						float slotX = Boo.Lang.Runtime.RuntimeServices.UnboxSingle(slots[i]);
+						float distance = Mathf.Abs(transform.localPosition.x - slotX);
+						if (!(distance >= nearestDistance))
 						{
-							d = t;
-							g = l;
+							nearestDistance = distance;
+							nearestSlot = i;
 						}
 					}
-					s = Boo.Lang.Runtime.RuntimeServices.UnboxSingle(slots[g]);
-					y = s;
-					z = transform.localPosition;
-					float on;
-					z.x = on = y;
-					Vector3 @or;
-					transform.localPosition = @or = z;
-					@as = 25;
-					by = transform.localPosition;
-					float qt;
-					by.y = qt = @as;
-					Vector3 qu;
-					transform.localPosition = qu = by;
+					Vector3 slotPos = transform.localPosition;
+					slotPos.x = Boo.Lang.Runtime.RuntimeServices.UnboxSingle(slots[nearestSlot]);
+					transform.localPosition = slotPos;
+					slotPos = transform.localPosition;
+					slotPos.y = 25;
+					transform.localPosition = slotPos;
 					// After snapping into a slot, anything else of the gameItem layer within 0.1
 					// units is bounced away from this piece's x.
 					check_overlap();
@@ -491,7 +439,7 @@ public class RainDrop_AI : MonoBehaviour
 				}
 			}
 		}
-		else if (((Component)((Component)col.transform)).gameObject.layer == PlayerAI.floorLayer && _isActive)
+		else if (col.transform.gameObject.layer == PlayerAI.floorLayer && _isActive)
 		{
 			// deactivate_me also runs after every branch, so drops deactivate here too after
 			// raising the target water level by 0.05.
@@ -508,45 +456,39 @@ public class RainDrop_AI : MonoBehaviour
 			}
 			deactivate_me();
 		}
-		else if ((bool)a && !PlayerAI._levelWon && (object)col != null && !PlayerAI._isSunken)
+		else if (otherProps && !PlayerAI._levelWon && (object)col != null && !PlayerAI._isSunken)
 		{
 			// A contact with another piece sets a 0.25 s window; Update bounces this piece once
 			// that window passes while _collisionStay is still set and the piece is not anchored.
 			collisionStayCounter = Time.time + 0.25f;
-			if (a._type >= 1 && transform.parent != null && b._isActive)
+			if (otherProps._type >= 1 && transform.parent != null && otherDrop._isActive)
 			{
-				w = col.transform.position.y - transform.position.y;
-				x = col.transform.position.x - transform.position.x;
+				float otherHeight = col.transform.position.y - transform.position.y;
+				float otherOffsetX = col.transform.position.x - transform.position.x;
 				// A piece counts as stacked only when it lands more than 20 units above this one
 				// and within 30 units sideways, and this piece has not already taken a stacker;
 				// otherwise the other piece is removed from the boat.
-				if (!(w <= 20) && _canHaveStacker && !(Mathf.Abs(x) >= 30))
+				if (!(otherHeight <= 20) && _canHaveStacker && !(Mathf.Abs(otherOffsetX) >= 30))
 				{
 					_props.StartCoroutine_Auto(_props.eyes_wide());
-					a.StartCoroutine_Auto(a.eyes_wide());
-					b.anchor_me();
-					@do = transform.localPosition.x;
-					dr = col.transform.localPosition;
-					float ra;
-					dr.x = ra = @do;
-					Vector3 rb;
-					col.transform.localPosition = rb = dr;
+					otherProps.StartCoroutine_Auto(otherProps.eyes_wide());
+					otherDrop.anchor_me();
+					Vector3 stackPos = col.transform.localPosition;
+					stackPos.x = transform.localPosition.x;
+					col.transform.localPosition = stackPos;
 					// The stacked piece sits animal_spacer (50) units above this one in boat space
 					// and takes this piece's x, so a column of three sits at 25, 75, 125.
-					go = transform.localPosition.y + animal_spacer;
-					id = col.transform.localPosition;
-					float rd;
-					id.y = rd = go;
-					Vector3 re;
-					col.transform.localPosition = re = id;
+					stackPos = col.transform.localPosition;
+					stackPos.y = transform.localPosition.y + animal_spacer;
+					col.transform.localPosition = stackPos;
 					_canHaveStacker = false;
-					if (a._type == 1)
+					if (otherProps._type == 1)
 					{
-						a.skull_pissed();
+						otherProps.skull_pissed();
 						_playerAIScript.play_skull_mad_sound();
 					}
 				}
-				else b.remove_me();
+				else otherDrop.remove_me();
 			}
 		}
 	}
@@ -578,22 +520,19 @@ public class RainDrop_AI : MonoBehaviour
 	public virtual void OnTriggerEnter(Collider col)
 	{
 		// Shark collider is a child, so the SharkAI lives on its parent.
-		if (((Component)col).gameObject.tag == "shark")
+		if (col.gameObject.tag == "shark")
 		{
-			((SharkAI)((Component)((Component)col).transform.parent).gameObject.GetComponent(typeof(SharkAI))).StartCoroutine_Auto(((SharkAI)((Component)((Component)col).transform.parent).gameObject.GetComponent(typeof(SharkAI))).make_red());
+			((SharkAI)col.transform.parent.gameObject.GetComponent(typeof(SharkAI))).StartCoroutine_Auto(((SharkAI)col.transform.parent.gameObject.GetComponent(typeof(SharkAI))).make_red());
 			remove_me();
-			GameObject a = CFX_SpawnSystem.GetNextObject(_bloodParticles, true);
+			GameObject blood = CFX_SpawnSystem.GetNextObject(_bloodParticles, true);
 			// Blood appears within 50 units of the piece and at z -50 so it draws in front.
-			a.transform.position = transform.position + new Vector3((float)UnityEngine.Random.Range(-50, 50), (float)UnityEngine.Random.Range(-50, 50), (float)0);
-			int b = -50;
-			Vector3 c = a.transform.position;
-			float d;
-			c.z = d = b;
-			Vector3 g;
-			a.transform.position = g = c;
+			blood.transform.position = transform.position + new Vector3(UnityEngine.Random.Range(-50, 50), UnityEngine.Random.Range(-50, 50), 0);
+			Vector3 bloodPos = blood.transform.position;
+			bloodPos.z = -50;
+			blood.transform.position = bloodPos;
 			deactivate_me();
 		}
-		else if (((Component)col).gameObject.layer == PlayerAI.floorLayer)
+		else if (col.gameObject.layer == PlayerAI.floorLayer)
 		{
 			_playerAIScript.animalDunk(transform.position);
 			_playerAIScript.clockDrop();
@@ -608,9 +547,9 @@ public class RainDrop_AI : MonoBehaviour
 	public virtual IEnumerator float_drop()
 	{
 		_isAnchored = false;
-		Vector3 b = transform.localPosition;
-		b.y = transform.localPosition.y - 50;
-		transform.localPosition = b;
+		Vector3 dropPos = transform.localPosition;
+		dropPos.y = transform.localPosition.y - 50;
+		transform.localPosition = dropPos;
 		yield return new WaitForEndOfFrame();
 		_isAnchored = true;
 	}
@@ -622,7 +561,7 @@ public class RainDrop_AI : MonoBehaviour
 		_canHaveStacker = true;
 		constrain_rigidBody();
 		_playerAIScript.remove_me(gameObject);
-		((tk2dBaseSprite)sprite).color = Color.white;
+		sprite.color = Color.white;
 	}
 
 	public virtual void anchor_me()
@@ -633,7 +572,7 @@ public class RainDrop_AI : MonoBehaviour
 		// movement when it leaves.
 		rigidbody.constraints = RigidbodyConstraints.FreezeAll;
 		transform.parent = _playerMesh.transform;
-		((tk2dBaseSprite)sprite).scale = new Vector3((float)1, (float)1, (float)1);
+		sprite.scale = new Vector3(1, 1, 1);
 		_isActive = false;
 		_isRunning = false;
 		_playerAIScript.add_me(gameObject);
@@ -657,84 +596,71 @@ public class RainDrop_AI : MonoBehaviour
 	{
 		// A 0.1 radius only finds pieces sitting almost exactly at this position, such as one
 		// already in the same slot.
-		Collider[] a = UnityEngine.Physics.OverlapSphere(transform.position, (float)0.1f);
-		int b = 0;
-		Collider[] c = a;
-		for (int d = ((Array)c).Length; b < d; b++) if ((UnityEngine.Object)((Component)c[b]).transform != (UnityEngine.Object)transform && ((Component)((Component)c[b]).transform).gameObject.layer == PlayerAI.gameItem) bounce_me(((Component)c[b]).transform.position.x);
+		Collider[] hits = UnityEngine.Physics.OverlapSphere(transform.position, 0.1f);
+		for (int i = 0; i < hits.Length; i++) if (hits[i].transform != transform && hits[i].transform.gameObject.layer == PlayerAI.gameItem) bounce_me(hits[i].transform.position.x);
 	}
 
 	public virtual void buzzard_bounce(float xpos)
 	{
 		constrain_rigidBody();
-		((tk2dBaseSprite)sprite).color = Color.white;
+		sprite.color = Color.white;
 		_canHaveStacker = true;
 		transform.parent = null;
 		_isAnchored = false;
 		_wasHit = true;
 		_isRunning = true;
 		_isActive = true;
-		float a = transform.position.x - xpos;
+		float offsetX = transform.position.x - xpos;
 		// The kick scales with distance from xpos: 20 units to the right yields h_speed 21;
 		// vertical speed is flipped and quadrupled.
-		h_speed = a * 1.05f;
-		float b = -speed * 4;
-		v_speed = b;
+		h_speed = offsetX * 1.05f;
+		v_speed = -speed * 4;
 	}
 
 	public virtual void bounce_me(float xpos)
 	{
 		constrain_rigidBody();
-		((tk2dBaseSprite)sprite).color = Color.white;
+		sprite.color = Color.white;
 		_props.hide_big_eyes();
 		_canHaveStacker = true;
 		transform.parent = null;
 		_isAnchored = false;
 		_wasHit = true;
-		float a, b;
-		int c = 0;
-		Quaternion d = transform.rotation;
-		float g;
-		d.z = g = c;
-		Quaternion l;
-		transform.rotation = l = d;
+		Quaternion rotation = transform.rotation;
+		rotation.z = 0;
+		transform.rotation = rotation;
 		_isRunning = true;
 		_isActive = true;
-		a = transform.position.x - xpos;
+		float offsetX = transform.position.x - xpos;
 		// Half the x offset becomes sideways speed, so a piece 40 units right of xpos moves at 20,
 		// and speed is flipped upward.
-		h_speed = a * 0.5f;
-		b = -speed;
-		v_speed = b;
+		h_speed = offsetX * 0.5f;
+		v_speed = -speed;
 	}
 
 	public virtual void abandon_me(float xpos)
 	{
 		constrain_rigidBody();
-		if ((bool)rigidbody && (bool)((Rigidbody)rigidbody).collider) ((Collider)((Rigidbody)rigidbody).collider).isTrigger = true;
-		((tk2dBaseSprite)sprite).color = Color.white;
+		if (rigidbody && rigidbody.collider) rigidbody.collider.isTrigger = true;
+		sprite.color = Color.white;
 		_canHaveStacker = false;
 		transform.parent = null;
-		float a, b;
-		int c = 0;
-		Quaternion d = transform.rotation;
-		float g;
-		d.z = g = c;
-		Quaternion l;
-		transform.rotation = l = d;
+		Quaternion rotation = transform.rotation;
+		rotation.z = 0;
+		transform.rotation = rotation;
 		_isAnchored = false;
 		_wasHit = true;
 		_isRunning = true;
 		_isActive = true;
 		_fadingOut = true;
-		a = transform.position.x - xpos;
+		float offsetX = transform.position.x - xpos;
 		// Random int ranges exclude the top value, so multipliers are 2 to 9 and 3 to 8.
-		h_speed = a * UnityEngine.Random.Range(2, 10);
-		b = -speed * UnityEngine.Random.Range(3, 9);
-		v_speed = b;
-		if ((bool)rigidbody && !((Rigidbody)rigidbody).isKinematic) ((Rigidbody)rigidbody).AddForce(new Vector3(h_speed, b, (float)0), ForceMode.Impulse);
+		h_speed = offsetX * UnityEngine.Random.Range(2, 10);
+		v_speed = -speed * UnityEngine.Random.Range(3, 9);
+		if (rigidbody && !rigidbody.isKinematic) rigidbody.AddForce(new Vector3(h_speed, v_speed, 0), ForceMode.Impulse);
 		// Ends with deactivation whenever the object is active, so the fade and impulse set above
 		// do not play on this object.
-		if (((Component)this).gameObject.active) deactivate_me();
+		if (gameObject.active) deactivate_me();
 	}
 
 	public virtual void boom()
@@ -744,27 +670,20 @@ public class RainDrop_AI : MonoBehaviour
 	public virtual void deflect_me(float xpos)
 	{
 		constrain_rigidBody();
-		((tk2dBaseSprite)sprite).color = Color.white;
+		sprite.color = Color.white;
 		remove_me();
-		((tk2dBaseSprite)sprite).color = Color.white;
+		sprite.color = Color.white;
 		_canHaveStacker = true;
 		transform.parent = null;
 		_isAnchored = false;
 		_wasHit = true;
-		float a, b;
-		int c = 0;
-		Quaternion d = transform.rotation;
-		float g;
-		d.z = g = c;
-		Quaternion l;
-		transform.rotation = l = d;
+		Quaternion rotation = transform.rotation;
+		rotation.z = 0;
+		transform.rotation = rotation;
 		_isRunning = true;
 		_isActive = true;
-		a = transform.position.x - xpos;
 		h_speed = _playerAIScript.destinationX * -5;
-		b = -speed;
-		b = Mathf.Clamp(b, (float)21, (float)40);
-		v_speed = b;
+		v_speed = Mathf.Clamp(-speed, 21f, 40f);
 	}
 
 	public virtual void activate_match()
@@ -779,16 +698,13 @@ public class RainDrop_AI : MonoBehaviour
 
 	public virtual void constrain_rigidBody()
 	{
-		if ((bool)rigidbody)
+		if (rigidbody)
 		{
 			// Keeps the piece in the 2D plane: no z travel and no physics rotation.
 			rigidbody.constraints = RigidbodyConstraints.FreezePositionZ | RigidbodyConstraints.FreezeRotationX | RigidbodyConstraints.FreezeRotationY | RigidbodyConstraints.FreezeRotationZ;
-			int a = 0;
-			Quaternion b = transform.rotation;
-			float c;
-			b.z = c = a;
-			Quaternion d;
-			transform.rotation = d = b;
+			Quaternion rotation = transform.rotation;
+			rotation.z = 0;
+			transform.rotation = rotation;
 		}
 	}
 
