@@ -161,19 +161,19 @@ public class GameSummaryAI : MonoBehaviour {
             }
 			
 			if (Input.GetMouseButtonDown(0)) {
-		        Vector3 mousPos = _cam.ScreenToWorldPoint(Input.mousePosition);
+		        Vector3 mousePos = _cam.ScreenToWorldPoint(Input.mousePosition);
 				
 		        // Clicks are picked with a 5-unit sphere at the mouse's world point, and only the
 		        // first collider found is checked. The button is matched by its GameObject name,
 		        // so renaming it in the scene breaks the click.
-		        Collider[] hits = Physics.OverlapSphere(mousPos, 5);
+		        Collider[] hits = Physics.OverlapSphere(mousePos, 5);
 		        if (hits.Length > 0) {
-		            Collider collider = hits[0];
+		            Collider hit = hits[0];
 					
-					if (collider.transform.name == "_backToTitleButton") {
+					if (hit.transform.name == "_backToTitleButton") {
 						// The button is shrunk to 0.6 as press feedback, and go_to_title restores
 						// it to 1 before loading.
-						collider.transform.localScale = new Vector3(0.6f, 0.6f, 1);
+						hit.transform.localScale = new Vector3(0.6f, 0.6f, 1);
 						StartCoroutine(go_to_title());
 					}
 		        }
@@ -462,8 +462,7 @@ public class GameSummaryAI : MonoBehaviour {
 			// Bronze adds 1000 per medal. For example, 7 bronze adds 7000. Silver, gold and
 			// platinum use 2000, 3000 and 5000. The shown multiplier text must be kept in step
 			// with these factors by hand.
-			int tempAmount = _playerAISCRIPT._totalBronze * 1000;
-			_playerAISCRIPT.score += tempAmount;
+			_playerAISCRIPT.score += _playerAISCRIPT._totalBronze * 1000;
 			// "{0:0000000}" pads the score to seven digits, so 7000 displays as 0007000. Larger
 			// values print in full and are not cut off.
 			_finalScoreText.text = string.Format("{0:0000000}", _playerAISCRIPT.score);
@@ -542,8 +541,7 @@ public class GameSummaryAI : MonoBehaviour {
 			
 			
 			_playerAISCRIPT.play_sound(chingSound);
-			int tempAmount = _playerAISCRIPT._totalSilver * 2000;
-			_playerAISCRIPT.score += tempAmount;
+			_playerAISCRIPT.score += _playerAISCRIPT._totalSilver * 2000;
 			_finalScoreText.text = string.Format("{0:0000000}", _playerAISCRIPT.score);
 			_finalScoreText.color = new Color(1, 1, 1, 1);
         	_finalScoreText.Commit();
@@ -619,8 +617,7 @@ public class GameSummaryAI : MonoBehaviour {
 			
 			
 			_playerAISCRIPT.play_sound(chingSound);
-			int tempAmount = _playerAISCRIPT._totalGold * 3000;
-			_playerAISCRIPT.score += tempAmount;
+			_playerAISCRIPT.score += _playerAISCRIPT._totalGold * 3000;
 			_finalScoreText.text = string.Format("{0:0000000}", _playerAISCRIPT.score);
 			_finalScoreText.color = new Color(1, 1, 1, 1);
         	_finalScoreText.Commit();
@@ -696,8 +693,7 @@ public class GameSummaryAI : MonoBehaviour {
 			
 			
 			_playerAISCRIPT.play_sound(chingSound);
-			int tempAmount = _playerAISCRIPT._totalPlatinum * 5000;
-			_playerAISCRIPT.score += tempAmount;
+			_playerAISCRIPT.score += _playerAISCRIPT._totalPlatinum * 5000;
 			_finalScoreText.text = string.Format("{0:0000000}", _playerAISCRIPT.score);
 			_finalScoreText.color = new Color(1, 1, 1, 1);
         	_finalScoreText.Commit();
@@ -717,35 +713,35 @@ public class GameSummaryAI : MonoBehaviour {
 	}
 	
 	public IEnumerator evaluate_ranking() {
-		bool _made_top_five = false;
-		bool _ten_or_more_bronze = false;
-		bool _ten_or_more_silver = false;
-		bool _ten_or_more_gold = false;
-		bool _ten_or_more_platinum = false;
-		bool _ten_or_more_two_medals = false;
-		bool _five_of_each_medal = false;
+		bool in_top_five = false;
+		bool ten_or_more_bronze = false;
+		bool ten_or_more_silver = false;
+		bool ten_or_more_gold = false;
+		bool ten_or_more_platinum = false;
+		bool ten_or_more_two_medals = false;
+		bool five_of_each_medal = false;
 		
 		// top 5?
-		_made_top_five = evaluate_top_five();
+		in_top_five = evaluate_top_five();
 		
 		// medals
-		_ten_or_more_bronze = _playerAISCRIPT._totalBronze >= 10;
-		_ten_or_more_silver = _playerAISCRIPT._totalSilver >= 10;
-		_ten_or_more_gold = _playerAISCRIPT._totalGold >= 10;
-		_ten_or_more_platinum = _playerAISCRIPT._totalPlatinum >= 10;
+		ten_or_more_bronze = _playerAISCRIPT._totalBronze >= 10;
+		ten_or_more_silver = _playerAISCRIPT._totalSilver >= 10;
+		ten_or_more_gold = _playerAISCRIPT._totalGold >= 10;
+		ten_or_more_platinum = _playerAISCRIPT._totalPlatinum >= 10;
 		
-		var _ten_or_more_count = 0;
-		if (_ten_or_more_bronze) _ten_or_more_count += 1;
-		if (_ten_or_more_silver) _ten_or_more_count += 1;
-		if (_ten_or_more_gold) _ten_or_more_count += 1;
-		if (_ten_or_more_platinum) _ten_or_more_count += 1;
+		var ten_or_more_count = 0;
+		if (ten_or_more_bronze) ten_or_more_count += 1;
+		if (ten_or_more_silver) ten_or_more_count += 1;
+		if (ten_or_more_gold) ten_or_more_count += 1;
+		if (ten_or_more_platinum) ten_or_more_count += 1;
 		// Tier 9 needs at least two medal kinds with ten or more each. For example, 12 bronze and
 		// 10 gold count as two and qualify, while 30 bronze alone counts as one.
-		_ten_or_more_two_medals = _ten_or_more_count >= 2;
+		ten_or_more_two_medals = ten_or_more_count >= 2;
 		
 		// Tier 10 needs at least five of every kind. It is tested before the ten-or-more tiers, so
 		// 5/5/5/5 beats 40 platinum.
-		_five_of_each_medal = _playerAISCRIPT._totalBronze >= 5 &&
+		five_of_each_medal = _playerAISCRIPT._totalBronze >= 5 &&
 							_playerAISCRIPT._totalSilver >= 5 &&
 							_playerAISCRIPT._totalGold >= 5 &&
 							_playerAISCRIPT._totalPlatinum >= 5;
@@ -757,21 +753,21 @@ public class GameSummaryAI : MonoBehaviour {
 		_badgeID = string.Empty;
 		
 		// set badge
-		if (_five_of_each_medal)
+		if (five_of_each_medal)
 			_badgeID = "_badge_"+PlayerPrefs.GetString("game difficulty")+"10";
-		else if (_ten_or_more_two_medals)
+		else if (ten_or_more_two_medals)
 			_badgeID = "_badge_"+PlayerPrefs.GetString("game difficulty")+"9";
-		else if (_ten_or_more_platinum)
+		else if (ten_or_more_platinum)
 			_badgeID = "_badge_"+PlayerPrefs.GetString("game difficulty")+"8";
-		else if (_ten_or_more_gold)
+		else if (ten_or_more_gold)
 			_badgeID = "_badge_"+PlayerPrefs.GetString("game difficulty")+"7";
-		else if (_ten_or_more_silver)
+		else if (ten_or_more_silver)
 			_badgeID = "_badge_"+PlayerPrefs.GetString("game difficulty")+"6";
-		else if (_ten_or_more_bronze)
+		else if (ten_or_more_bronze)
 			_badgeID = "_badge_"+PlayerPrefs.GetString("game difficulty")+"5";
 		
 		// top five
-		else if (_made_top_five) {
+		else if (in_top_five) {
 			// A higher placing maps to a higher tier number: place 1 gives tier 4, down to place 5
 			// giving tier 0.
 			if (_place == 1)
@@ -827,37 +823,37 @@ public class GameSummaryAI : MonoBehaviour {
 	/// badge branch that reads _place.
 	/// </summary>
 	public bool evaluate_top_five() {
-		bool _made_top_five = false;
+		bool in_top_five = false;
 		_place = 0;
 		
 		var this_score = _playerAISCRIPT.score;
 		if (this_score > PlayerPrefs.GetInt("high score_1")) {
 			_place = 1;
 			_blinkHigh = _high1;
-			_made_top_five = true;
+			in_top_five = true;
 		}
 		else if (this_score > PlayerPrefs.GetInt("high score_2")) {
 			_place = 2;
 			_blinkHigh = _high2;
-			_made_top_five = true;
+			in_top_five = true;
 		}
 		else if (this_score > PlayerPrefs.GetInt("high score_3")) {
 			_place = 3;
 			_blinkHigh = _high3;
-			_made_top_five = true;
+			in_top_five = true;
 		}
 		else if (this_score > PlayerPrefs.GetInt("high score_4")) {
 			_place = 4;
 			_blinkHigh = _high4;
-			_made_top_five = true;
+			in_top_five = true;
 		}
 		else if (this_score > PlayerPrefs.GetInt("high score_5")) {
 			_place = 5;
 			_blinkHigh = _high5;
-			_made_top_five = true;
+			in_top_five = true;
 		}
 		
-		return _made_top_five;
+		return in_top_five;
 	}
 	
 	/// <summary>
@@ -866,37 +862,37 @@ public class GameSummaryAI : MonoBehaviour {
 	/// otherwise it goes straight to the high-score table.
 	/// </summary>
 	public void check_top_five() {
-		bool _made_top_five = false;
-		var _my_score_place = 0;
+		bool in_top_five = false;
+		var my_score_place = 0;
 		
 		var this_score = _playerAISCRIPT.score;
 		if (this_score > PlayerPrefs.GetInt("high score_1")) {
-			_my_score_place = 1;
+			my_score_place = 1;
 			_blinkHigh = _high1;
-			_made_top_five = true;
+			in_top_five = true;
 		}
 		else if (this_score > PlayerPrefs.GetInt("high score_2")) {
-			_my_score_place = 2;
+			my_score_place = 2;
 			_blinkHigh = _high2;
-			_made_top_five = true;
+			in_top_five = true;
 		}
 		else if (this_score > PlayerPrefs.GetInt("high score_3")) {
-			_my_score_place = 3;
+			my_score_place = 3;
 			_blinkHigh = _high3;
-			_made_top_five = true;
+			in_top_five = true;
 		}
 		else if (this_score > PlayerPrefs.GetInt("high score_4")) {
-			_my_score_place = 4;
+			my_score_place = 4;
 			_blinkHigh = _high4;
-			_made_top_five = true;
+			in_top_five = true;
 		}
 		else if (this_score > PlayerPrefs.GetInt("high score_5")) {
-			_my_score_place = 5;
+			my_score_place = 5;
 			_blinkHigh = _high5;
-			_made_top_five = true;
+			in_top_five = true;
 		}
 		
-		if (_made_top_five) {
+		if (in_top_five) {
 			// Clearing _showing and setting made_top_five makes Update switch to the fast colour
 			// cycle: a new target every 0.05 s, lerped at rate 8 instead of 2.
 			_showing = false;
@@ -926,7 +922,7 @@ public class GameSummaryAI : MonoBehaviour {
 			_highScoreEntry.GetComponent<HighScoreEntryAI>().show_me();
 			// The place, score and badge are handed to the entry screen right after show_me() is
 			// called on it. This only matters if show_me() itself reads those fields.
-			_highScoreEntry.GetComponent<HighScoreEntryAI>()._place = _my_score_place;
+			_highScoreEntry.GetComponent<HighScoreEntryAI>()._place = my_score_place;
 			_highScoreEntry.GetComponent<HighScoreEntryAI>()._score = this_score;
 			_highScoreEntry.GetComponent<HighScoreEntryAI>()._badgeID = _badgeID;
 			
