@@ -97,7 +97,7 @@ public class Props : MonoBehaviour
 		}
 	}
 
-	public virtual void set_texture(int t)
+	public virtual void set_texture(int type)
 	{
 		sprite.gameObject.active = true;
 		if (_animFall)
@@ -122,22 +122,21 @@ public class Props : MonoBehaviour
 			((RainDrop_AI)gameObject.GetComponent(typeof(RainDrop_AI))).isSkull = false;
 		}
 
-		if (t == 0)
+		if (type == 0)
 		{
 			_type = 0;
 			sprite.spriteId = sprite.GetSpriteIdByName("rain");
 			// Integer Range excludes the top, so rain streaks are 2 to 44 units tall.
 			int length = UnityEngine.Random.Range(2, 45);
 			sprite.scale = new Vector3(UnityEngine.Random.Range(0.1f, 0.45f), length, 1);
-			int depth = -23;
 			Vector3 position = transform.position;
-			position.z = depth;
+			position.z = -23;
 			transform.position = position;
 			// Rain is decoration only, so its collider is removed; this needs a rigidbody with a
 			// collider attached.
 			Destroy(rigidbody.collider);
 		}
-		else if (t == 1)
+		else if (type == 1)
 		{
 			_type = 1;
 			transform.name = "bomb";
@@ -153,7 +152,7 @@ public class Props : MonoBehaviour
 				_animFall.gameObject.active = true;
 			}
 		}
-		else if (t == 2)
+		else if (type == 2)
 		{
 			_type = 2;
 			transform.name = "monkey";
@@ -164,7 +163,7 @@ public class Props : MonoBehaviour
 				big_eyes_ypos = 2.411041f;
 			}			
 		}
-		else if (t == 3)
+		else if (type == 3)
 		{
 			_type = 3;
 			transform.name = "lion";
@@ -175,7 +174,7 @@ public class Props : MonoBehaviour
 			big_eyes_ypos = 2.06665f;
 			
 		}
-		else if (t == 4)
+		else if (type == 4)
 		{
 			_type = 4;
 			transform.name = "elephant";
@@ -186,7 +185,7 @@ public class Props : MonoBehaviour
 				big_eyes_ypos = 2.06665f;
 			}		
 		}
-		else if (t == 5)
+		else if (type == 5)
 		{
 			_type = 5;
 			transform.name = "giraffe";
@@ -197,7 +196,7 @@ public class Props : MonoBehaviour
 				big_eyes_ypos = 7.921661f;
 			}		
 		}
-		else if (t == 6)
+		else if (type == 6)
 		{
 			_type = 6;
 			transform.name = "koala";
@@ -209,7 +208,7 @@ public class Props : MonoBehaviour
 				big_eyes.scale = new Vector3(1.25f, 1, 1);
 			}
 		}
-		else if (t == 7)
+		else if (type == 7)
 		{
 			_type = 7;
 			transform.name = "rhino";
@@ -220,7 +219,7 @@ public class Props : MonoBehaviour
 				big_eyes_ypos = 11.02155f;
 			}			
 		}
-		else if (t == 8)
+		else if (type == 8)
 		{
 			_type = 8;
 			transform.name = "sheep";
@@ -232,7 +231,7 @@ public class Props : MonoBehaviour
 				big_eyes.scale = new Vector3(1.1f, 1, 1);
 			}		
 		}
-		else if (t == 9)
+		else if (type == 9)
 		{
 			_type = 9;
 			transform.name = "bear";
@@ -250,9 +249,8 @@ public class Props : MonoBehaviour
 		_texture_blink = _texture_normal + "_blink";
 		if (big_eyes)
 		{
-			float eyesY = big_eyes_ypos;
 			Vector3 eyesPosition = big_eyes.transform.localPosition;
-			eyesPosition.y = eyesY;
+			eyesPosition.y = big_eyes_ypos;
 			big_eyes.transform.localPosition = eyesPosition;
 		}
 	}
