@@ -110,13 +110,13 @@ public class RainDropper : MonoBehaviour
 			arr[index] = temp;
 		}
 	}
-	public virtual void set_diff(float sr, float dr)
+	public virtual void set_diff(float startSpeed, float dropRate)
 	{
-		// Example: sr 100 gives a base speed of 115. "novice" raises it to 195, and "hard" raises
+		// Example: startSpeed 100 gives a base speed of 115. "novice" raises it to 195, and "hard" raises
 		// it to 295 and also cuts the delay between drops by 0.15 seconds. "easy", or no saved
 		// key, keeps the base values.
-		speed = sr + speedEnhancer;
-		_dropRate = dr;
+		speed = startSpeed + speedEnhancer;
+		_dropRate = dropRate;
 		publicDropRate = _dropRate;
 		publicSpeed = speed;
 		if (!PlayerPrefs.HasKey("game difficulty"))
@@ -188,15 +188,13 @@ public class RainDropper : MonoBehaviour
 	}
 	public virtual void Update()
 	{
-		bool flag = true;
 		// _delay gates drops. Each drop pushes it forward by _dropRate, and Start sets a 2 second
 		// lead-in.
-		if (!((Time.time <= _delay) | (PlayerAI._levelWon == flag) | _gameIsPaused | PlayerAI._isSunken))
+		if (!((Time.time <= _delay) | PlayerAI._levelWon | _gameIsPaused | PlayerAI._isSunken))
 		{
-			int max = 5;
 			// Range(0, 5) yields 0..4, so the walk steps right 3 times in 5 and left 2 times in 5.
 			// The clamps below hold it on the edge columns.
-			if (UnityEngine.Random.Range(0, max) < 3)
+			if (UnityEngine.Random.Range(0, 5) < 3)
 			{
 				_index++;
 			}
@@ -212,7 +210,7 @@ public class RainDropper : MonoBehaviour
 			{
 				_index = 0;
 			}
-			if (_canDrop == flag && PlayerAI._playingGame && !PlayerAI._isSunken)
+			if (_canDrop && PlayerAI._playingGame && !PlayerAI._isSunken)
 			{
 				make_item();
 				if (PlayerAI.birdType != PlayerAI.noBirdType && !(Time.time <= _birdDelay))
@@ -245,15 +243,15 @@ public class RainDropper : MonoBehaviour
 			{
 				pooled = RuntimeServices.Coerce(pooled, typeof(GameObject));
 			}
-			GameObject gameObject = (GameObject)pooled;
-			gameObject.active = true;
-			gameObject.transform.position = position;
-			Props props = (Props)gameObject.GetComponent(typeof(Props));
+			GameObject drop = (GameObject)pooled;
+			drop.active = true;
+			drop.transform.position = position;
+			Props props = (Props)drop.GetComponent(typeof(Props));
 			props._type = 0;
 			props.set_texture(0);
-			((RainDrop_AI)gameObject.GetComponent(typeof(RainDrop_AI))).set_speed(-2500f);
-			((RainDrop_AI)gameObject.GetComponent(typeof(RainDrop_AI))).isRainDrop = flag;
-			((RainDrop_AI)gameObject.GetComponent(typeof(RainDrop_AI))).init();
+			((RainDrop_AI)drop.GetComponent(typeof(RainDrop_AI))).set_speed(-2500f);
+			((RainDrop_AI)drop.GetComponent(typeof(RainDrop_AI))).isRainDrop = true;
+			((RainDrop_AI)drop.GetComponent(typeof(RainDrop_AI))).init();
 		}
 	}
 	public virtual void show_buoy()
@@ -286,10 +284,10 @@ public class RainDropper : MonoBehaviour
 	}
 	public virtual void make_bird()
 	{
-		GameObject gameObject = get_next_bird();
-		if (!(gameObject == null))
+		GameObject bird = get_next_bird();
+		if (!(bird == null))
 		{
-			gameObject.active = true;
+			bird.active = true;
 			// Bird sprites follow birdArray in a fixed repeating order, and only when a free bird
 			// was found.
 			_birdIndex++;
@@ -297,7 +295,7 @@ public class RainDropper : MonoBehaviour
 			{
 				_birdIndex = 0;
 			}
-			((CarrierAI)gameObject.GetComponent(typeof(CarrierAI))).change_sprite(RuntimeServices.UnboxInt32(birdArray[_birdIndex]));
+			((CarrierAI)bird.GetComponent(typeof(CarrierAI))).change_sprite(RuntimeServices.UnboxInt32(birdArray[_birdIndex]));
 		}
 	}
 	public virtual void make_raindropParticles(int amount)
@@ -320,8 +318,7 @@ public class RainDropper : MonoBehaviour
 		{
 			return;
 		}
-		int max = 5;
-		int offset = UnityEngine.Random.Range(0, max);
+		int offset = UnityEngine.Random.Range(0, 5);
 		for (int i = 0; i < 4; i++)
 		{
 			Vector3 position = new Vector3(offset * 50 + i * 70, 860f, 0f);
@@ -335,34 +332,34 @@ public class RainDropper : MonoBehaviour
 			{
 				pooled = RuntimeServices.Coerce(pooled, typeof(GameObject));
 			}
-			GameObject gameObject = (GameObject)pooled;
-			gameObject.active = true;
+			GameObject animal = (GameObject)pooled;
+			animal.active = true;
 			// Range(1, 6) yields 1..5, so each slot of a row is a skull 1 time in 5. Skull slots
 			// do not count toward _gameCounter.
 			int roll = UnityEngine.Random.Range(1, 6);
 			if (roll == 1 && _hasSkulls == "yes")
 			{
-				gameObject.transform.position = position;
-				Props props = (Props)gameObject.GetComponent(typeof(Props));
-				((RainDrop_AI)gameObject.GetComponent(typeof(RainDrop_AI))).isSkull = true;
+				animal.transform.position = position;
+				Props props = (Props)animal.GetComponent(typeof(Props));
+				((RainDrop_AI)animal.GetComponent(typeof(RainDrop_AI))).isSkull = true;
 				props._type = 1;
 				props.set_texture(1);
-				((RainDrop_AI)gameObject.GetComponent(typeof(RainDrop_AI))).set_speed(0f - speed);
-				((RainDrop_AI)gameObject.GetComponent(typeof(RainDrop_AI))).init();
+				((RainDrop_AI)animal.GetComponent(typeof(RainDrop_AI))).set_speed(0f - speed);
+				((RainDrop_AI)animal.GetComponent(typeof(RainDrop_AI))).init();
 			}
 			else
 			{
-				gameObject.transform.position = position;
-				Props props2 = (Props)gameObject.GetComponent(typeof(Props));
+				animal.transform.position = position;
+				Props props = (Props)animal.GetComponent(typeof(Props));
 				_animalInc++;
 				if (_animalInc > _gameItems.length - 1)
 				{
 					_animalInc = 0;
 				}
-				props2._type = RuntimeServices.UnboxInt32(_gameItems[_animalInc]);
-				props2.set_texture(RuntimeServices.UnboxInt32(_gameItems[_animalInc]));
-				((RainDrop_AI)gameObject.GetComponent(typeof(RainDrop_AI))).set_speed(0f - speed);
-				((RainDrop_AI)gameObject.GetComponent(typeof(RainDrop_AI))).init();
+				props._type = RuntimeServices.UnboxInt32(_gameItems[_animalInc]);
+				props.set_texture(RuntimeServices.UnboxInt32(_gameItems[_animalInc]));
+				((RainDrop_AI)animal.GetComponent(typeof(RainDrop_AI))).set_speed(0f - speed);
+				((RainDrop_AI)animal.GetComponent(typeof(RainDrop_AI))).init();
 				_gameCounter++;
 			}
 		}
@@ -381,10 +378,10 @@ public class RainDropper : MonoBehaviour
 			{
 				pooled = RuntimeServices.Coerce(pooled, typeof(GameObject));
 			}
-			GameObject gameObject = (GameObject)pooled;
-			if (!((CarrierAI)gameObject.GetComponent(typeof(CarrierAI)))._isFlying)
+			GameObject bird = (GameObject)pooled;
+			if (!((CarrierAI)bird.GetComponent(typeof(CarrierAI)))._isFlying)
 			{
-				return gameObject;
+				return bird;
 			}
 		}
 		// Null means no idle bird was found, and make_bird then skips this spawn.
@@ -404,17 +401,17 @@ public class RainDropper : MonoBehaviour
 			{
 				pooled = RuntimeServices.Coerce(pooled, typeof(GameObject));
 			}
-			GameObject gameObject = (GameObject)pooled;
-			if (!((RainDrop_AI)gameObject.GetComponent(typeof(RainDrop_AI)))._isAnchored && !((RainDrop_AI)gameObject.GetComponent(typeof(RainDrop_AI)))._isActive)
+			GameObject animal = (GameObject)pooled;
+			if (!((RainDrop_AI)animal.GetComponent(typeof(RainDrop_AI)))._isAnchored && !((RainDrop_AI)animal.GetComponent(typeof(RainDrop_AI)))._isActive)
 			{
-				return gameObject;
+				return animal;
 			}
 		}
 		return null;
 	}
-	public virtual void set_skull_probability(int val)
+	public virtual void set_skull_probability(int probability)
 	{
-		skull_probability = val;
+		skull_probability = probability;
 	}
 	public virtual void generate_single()
 	{
@@ -455,7 +452,7 @@ public class RainDropper : MonoBehaviour
 			}
 		}
 		next_animal.transform.position = position;
-		Props props2 = (Props)next_animal.GetComponent(typeof(Props));
+		Props animalProps = (Props)next_animal.GetComponent(typeof(Props));
 		int itemIndex;
 		// After the sequence reaches index 3 or 7, a single random pick is inserted without
 		// advancing _animalInc. The flag makes the next drop go back to the sequence, so two
@@ -477,8 +474,8 @@ public class RainDropper : MonoBehaviour
 			itemIndex = _animalInc;
 			didRandomAnimal = false;
 		}
-		props2._type = RuntimeServices.UnboxInt32(_gameItems[itemIndex]);
-		props2.set_texture(RuntimeServices.UnboxInt32(_gameItems[itemIndex]));
+		animalProps._type = RuntimeServices.UnboxInt32(_gameItems[itemIndex]);
+		animalProps.set_texture(RuntimeServices.UnboxInt32(_gameItems[itemIndex]));
 		((RainDrop_AI)next_animal.GetComponent(typeof(RainDrop_AI))).set_speed(0f - speed);
 		((RainDrop_AI)next_animal.GetComponent(typeof(RainDrop_AI))).init();
 		_gameCounter++;
