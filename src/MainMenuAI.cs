@@ -128,9 +128,9 @@ public class MainMenuAI : MonoBehaviour
 	{
 		// Minus one is Unity's never-sleep value, so the screen stays on while the menu is idle.
 		Screen.sleepTimeout = -1;
-		chirps = new Array((object[])new object[4] { chirp1, chirp2, chirp3, chirp4 });
+		chirps = new Array(new object[4] { chirp1, chirp2, chirp3, chirp4 });
 		_cam = Camera.mainCamera;
-		if ((bool)_sun)
+		if (_sun)
 		{
 			_sun.gameObject.SetActiveRecursively(true);
 		}
@@ -162,7 +162,7 @@ public class MainMenuAI : MonoBehaviour
 		((AudioSource)_cam.GetComponent(typeof(AudioSource))).Play();
 		// Without the tagged object, taps stay disabled and PlayerAI.initialize_game runs after 2
 		// s; the title and cloud setup below still follows in both cases.
-		if ((bool)GameObject.FindGameObjectWithTag("titleScreen"))
+		if (GameObject.FindGameObjectWithTag("titleScreen"))
 		{
 			_isActive = true;
 		}
@@ -172,7 +172,7 @@ public class MainMenuAI : MonoBehaviour
 			yield return new WaitForSeconds(2f);
 			((PlayerAI)_player.GetComponent(typeof(PlayerAI))).initialize_game();
 		}
-		if ((bool)memoryText)
+		if (memoryText)
 		{
 			memoryText.text = "sysmem: " + SystemInfo.systemMemorySize;
 			memoryText.Commit();
@@ -180,7 +180,7 @@ public class MainMenuAI : MonoBehaviour
 		make_title_clouds();
 		// The title slides to local x -125 over 4 s, starting one second after the clouds spawn.
 		yield return new WaitForSeconds(1f);
-		if ((bool)_title)
+		if (_title)
 		{
 			iTween.MoveTo(_title, new Hashtable
 			{
@@ -194,12 +194,12 @@ public class MainMenuAI : MonoBehaviour
 
 	public virtual void doHammerSound()
 	{
-		if ((bool)_cam)
+		if (_cam)
 		{
 			// With int arguments Range excludes the maximum, so it returns 1 or 2 and each hammer
 			// clip plays half the time.
-			int num = Mathf.FloorToInt(UnityEngine.Random.Range(1, 3));
-			if (num <= 1)
+			int choice = Mathf.FloorToInt(UnityEngine.Random.Range(1, 3));
+			if (choice <= 1)
 			{
 				((AudioSource)_cam.GetComponent(typeof(AudioSource))).PlayOneShot(hammerClick1);
 				return;
@@ -388,22 +388,21 @@ public class MainMenuAI : MonoBehaviour
 			{
 				// The pointer is converted to world space through the main camera, for the overlap
 				// test below.
-				Vector3 vector = _cam.ScreenToWorldPoint(Input.mousePosition);
+				Vector3 pointer = _cam.ScreenToWorldPoint(Input.mousePosition);
 				// A factor of deltaTime*20 eases x toward 240: at 60 fps it is about 0.33, so each
 				// frame closes roughly a third of the remaining gap.
-				float num = Mathf.Lerp(transform.position.x, 240f, Time.deltaTime * 20f);
-				Vector3 position = base.transform.position;
-				position.x = num;
-				base.transform.position = position;
+				Vector3 position = transform.position;
+				position.x = Mathf.Lerp(transform.position.x, 240f, Time.deltaTime * 20f);
+				transform.position = position;
 				if (Input.GetMouseButtonDown(0))
 				{
 					// A sphere of radius 5 around the pointer; only the first collider returned is
 					// dispatched, by its transform name.
-					Collider[] array = Physics.OverlapSphere(vector, 5f);
-					if (((System.Array)array).Length != 0)
+					Collider[] hits = Physics.OverlapSphere(pointer, 5f);
+					if (hits.Length != 0)
 					{
-						Collider collider = array[0];
-						if (((UnityEngine.Object)collider.transform).name == "play")
+						Collider hit = hits[0];
+						if (hit.transform.name == "play")
 						{
 							// Play hides the ad and starts the 2 s level load. It also disables
 							// input, stops the music so the hammer and animal one-shots are heard
@@ -416,9 +415,9 @@ public class MainMenuAI : MonoBehaviour
 							StartCoroutine(cloudCurtains());
 							do_animalSound();
 						}
-						else if (((UnityEngine.Object)collider.transform).name == "options")
+						else if (hit.transform.name == "options")
 						{
-							if ((bool)_optionsTitle)
+							if (_optionsTitle)
 							{
 								((OptionsMenuTitleAI)_optionsTitle.GetComponent(typeof(OptionsMenuTitleAI))).show_me();
 								// Hides the bird menu group and sets _showingOptions, which makes
@@ -427,7 +426,7 @@ public class MainMenuAI : MonoBehaviour
 								doHammerSound();
 							}
 						}
-						else if (((UnityEngine.Object)collider.transform).name == "quit")
+						else if (hit.transform.name == "quit")
 						{
 							doHammerSound();
 							do_explosionSound();
@@ -441,19 +440,17 @@ public class MainMenuAI : MonoBehaviour
 			{
 				// While options are shown this object is held at x 800; once _showingOptions is
 				// cleared, the branch above eases it back toward 240.
-				int num3 = 800;
-				Vector3 position2 = base.transform.position;
-				position2.x = num3;
-				base.transform.position = position2;
+				Vector3 position = transform.position;
+				position.x = 800;
+				transform.position = position;
 			}
 		}
-		if ((bool)_sun && _sun.gameObject.active)
+		if (_sun && _sun.gameObject.active)
 		{
 			// The sun rises slowly toward y 871.63, since its lerp factor is just deltaTime.
-			float num5 = Mathf.Lerp(_sun.transform.position.y, 871.63f, Time.deltaTime * 1f);
-			Vector3 position3 = _sun.transform.position;
-			position3.y = num5;
-			_sun.transform.position = position3;
+			Vector3 sunPosition = _sun.transform.position;
+			sunPosition.y = Mathf.Lerp(_sun.transform.position.y, 871.63f, Time.deltaTime * 1f);
+			_sun.transform.position = sunPosition;
 		}
 	}
 
@@ -468,10 +465,9 @@ public class MainMenuAI : MonoBehaviour
 	/// True hides the bird menu group and marks options as shown; false clears the flag and shows
 	/// the group again.
 	/// </summary>
-	public virtual void set_showingOptions(bool val)
+	public virtual void set_showingOptions(bool showing)
 	{
-		bool flag = true;
-		if (val == flag)
+		if (showing)
 		{
 			_birdMenuGroup.SetActiveRecursively(false);
 			_showingOptions = true;
@@ -485,12 +481,12 @@ public class MainMenuAI : MonoBehaviour
 
 	public virtual void random_chirp()
 	{
-		int num = UnityEngine.Random.Range(0, 2000);
+		int roll = UnityEngine.Random.Range(0, 2000);
 		// Range(0, 2000) returns 0 to 1999, so only 1996 to 1999 pass: 4 in 2000 per frame,
 		// roughly one chirp every 8 s at 60 fps. The clip index Range(0, length) yields 0 to 3.
-		if (num > 1995)
+		if (roll > 1995)
 		{
-			((AudioSource)_cam.GetComponent(typeof(AudioSource))).PlayOneShot((AudioClip)chirps[(int)Mathf.Floor((float)UnityEngine.Random.Range(0, chirps.length))]);
+			((AudioSource)_cam.GetComponent(typeof(AudioSource))).PlayOneShot((AudioClip)chirps[(int)Mathf.Floor(UnityEngine.Random.Range(0, chirps.length))]);
 		}
 	}
 
@@ -522,7 +518,7 @@ public class MainMenuAI : MonoBehaviour
 		yield return new WaitForSeconds(0.2f);
 		((LoadingBirdAI)_loadingBird.GetComponent(typeof(LoadingBirdAI))).show_me();
 		yield return new WaitForSeconds(1.07f);
-		if ((bool)_sun)
+		if (_sun)
 		{
 			_sun.gameObject.SetActiveRecursively(false);
 		}
@@ -558,8 +554,8 @@ public class MainMenuAI : MonoBehaviour
 	public virtual void do_animalSound()
 	{
 		// Range(1, 4) with ints gives 1 to 3, one case per animal clip.
-		int num = UnityEngine.Random.Range(1, 4);
-		switch (num)
+		int animal = UnityEngine.Random.Range(1, 4);
+		switch (animal)
 		{
 		case 1:
 			((AudioSource)_cam.GetComponent(typeof(AudioSource))).PlayOneShot(lionSound);
@@ -580,7 +576,7 @@ public class MainMenuAI : MonoBehaviour
 
 	public virtual void make_title_clouds()
 	{
-		if ((bool)_cloud)
+		if (_cloud)
 		{
 			// Eight clones are spawned far off at (-1000, -1000, 1000), and reset is called on
 			// each clone's FinalScoreCloudAI right after Instantiate.
