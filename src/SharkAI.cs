@@ -156,10 +156,8 @@ public class SharkAI : MonoBehaviour {
 	
 	
 	_okToPlayCrowd = true; 
-	var _rx = 700; 
-	
 	Vector3 _pos = transform.position;
-	_pos.x = _rx; 
+	_pos.x = 700; 
 	transform.position = _pos;
 	
 	_targetY = 50; 
@@ -337,23 +335,19 @@ public class SharkAI : MonoBehaviour {
 						
 						
 						//set correct rotation 
-						var _dot_rot = 0; 
-						var _dot_quat = _sprite.transform.localRotation;
-						_dot_quat.z = _dot_rot; 
-						_sprite.transform.localRotation = _dot_quat;
+						var _rot = _sprite.transform.localRotation;
+						_rot.z = 0; 
+						_sprite.transform.localRotation = _rot;
 						
 						
 						//underwater
-						var _dot_y = 50; 
 						Vector3 _pos = transform.position;
-						_pos.y = _dot_y; 
+						_pos.y = 50; 
 						transform.position = _pos;
 						
 						//passby ???
-						var _dot_x =  Mathf.Lerp(transform.position.x,_targetX,Time.deltaTime * 1);
-						
 						_pos = transform.position;
-						_pos.x = _dot_x;
+						_pos.x = Mathf.Lerp(transform.position.x,_targetX,Time.deltaTime * 1);
 						transform.position = _pos;
 						
 				
@@ -366,14 +360,12 @@ public class SharkAI : MonoBehaviour {
 						if(_sprite.scale == new Vector3(1,1,1)){
 							// While the level is won the shark keeps swimming off screen in the
 							// direction it faces.
-							var _dot_x = Mathf.Lerp(transform.position.x,1200,Time.deltaTime * 0.5f);
 							Vector3 _pos = transform.position;
-							_pos.x = _dot_x; 
+							_pos.x = Mathf.Lerp(transform.position.x,1200,Time.deltaTime * 0.5f); 
 							transform.position = _pos;
 						} else{
-							var _dot_x = Mathf.Lerp(transform.position.x,-1200,Time.deltaTime * 0.5f);
 							Vector3 _pos = transform.position;
-							_pos.x = _dot_x; 
+							_pos.x = Mathf.Lerp(transform.position.x,-1200,Time.deltaTime * 0.5f); 
 							transform.position = _pos;
 						
 						}
@@ -506,10 +498,8 @@ public class SharkAI : MonoBehaviour {
 				_okToPlayCrowd = true; 
 					
 				// The shark comes back from the far left after biting from the left side.
-				var _rx = -600; 
-					
 				Vector3 _pos = transform.position;
-				_pos.x = _rx; 
+				_pos.x = -600; 
 				transform.position = _pos;
 					
 				_targetY = _surfaceY; 
@@ -563,10 +553,8 @@ public class SharkAI : MonoBehaviour {
 					
 					_okToPlayCrowd = true; 
 					
-					var _rx = 700; 
-					
 					Vector3 _pos = transform.position;
-					_pos.x = _rx; 
+					_pos.x = 700; 
 					transform.position = _pos;
 					
 					_targetY = _surfaceY; 
