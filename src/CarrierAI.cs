@@ -49,7 +49,7 @@ public class CarrierAI : MonoBehaviour
 
 	public virtual void  OnGameWon ()
 	{
-		UnityEngine.Object.Destroy (((Component)this).gameObject);
+		UnityEngine.Object.Destroy (gameObject);
 	}
 
 	public virtual void  OnGameStart ()
@@ -71,37 +71,27 @@ public class CarrierAI : MonoBehaviour
 	public virtual void  OnPauseGame ()
 	{
 		Vector3 position;
-		int pausedZ;
-		Vector3 newPosition;
 		_gameIsPaused = true;
-		if ((bool)(UnityEngine.Object)_mySprite) {
+		if (_mySprite) {
 			_mySprite.Stop ();
 		}
 		// Pausing moves the carrier to z 10 and resuming moves it to z -80; these two values must
 		// stay paired.
-		pausedZ = 10;
 		position = transform.position;
-		newPosition = transform.position;
-		position.z = pausedZ;
-		newPosition = position;
-		transform.position = newPosition;
+		position.z = 10;
+		transform.position = position;
 	}
 
 	public virtual void  OnResumeGame ()
 	{
 		Vector3 position;
-		int resumedZ;
-		Vector3 newPosition;
 		_gameIsPaused = false;
-		if ((bool)(UnityEngine.Object)_mySprite) {
+		if (_mySprite) {
 			_mySprite.Play ();
 		}
-		resumedZ = -80;
 		position = transform.position;
-		newPosition = transform.position;
-		position.z = resumedZ;
-		newPosition = position;
-		transform.position = newPosition;
+		position.z = -80;
+		transform.position = position;
 	}
 
 	public virtual void  reset ()
@@ -114,12 +104,12 @@ public class CarrierAI : MonoBehaviour
 	public virtual void  Awake ()
 	{
 		// The carrier survives scene loads, so OnGameWon or destroy_me must remove it explicitly.
-		UnityEngine.Object.DontDestroyOnLoad (((Component)transform).gameObject);
+		UnityEngine.Object.DontDestroyOnLoad (gameObject);
 	}
 
 	public virtual void  destroy_me ()
 	{
-		UnityEngine.Object.Destroy (((Component)this).gameObject);
+		UnityEngine.Object.Destroy (gameObject);
 	}
 
 	public virtual void  Start ()
@@ -129,7 +119,7 @@ public class CarrierAI : MonoBehaviour
 		vertAmount = 0.25f;
 		speedMin = 230;
 		speedMax = 550;
-		cDelegate = (CarrierDelegate)((Component)this).GetComponent (typeof(CarrierDelegate));
+		cDelegate = (CarrierDelegate)GetComponent (typeof(CarrierDelegate));
 	}
 
 	/// <summary>
@@ -138,28 +128,17 @@ public class CarrierAI : MonoBehaviour
 	/// </summary>
 	public virtual void  LateUpdate ()
 	{
-		float flySpeed;
 		Vector3 velocity;
-		Vector3 newVelocity;
-		int stopSpeed;
-		Vector3 stoppedVelocity;
-		Vector3 newStoppedVelocity;
 		if (!_gameIsPaused) {
 			if (_isFlying) {
-				flySpeed = _dir * _speed;
 				velocity = GetComponent<Rigidbody>().velocity;
-				newVelocity = GetComponent<Rigidbody>().velocity;
-				velocity.x = flySpeed;
-				newVelocity = velocity;
-				GetComponent<Rigidbody>().velocity = newVelocity;
+				velocity.x = _dir * _speed;
+				GetComponent<Rigidbody>().velocity = velocity;
 			}
 		} else {
-			stopSpeed = 0;
-			stoppedVelocity = GetComponent<Rigidbody>().velocity;
-			newStoppedVelocity = GetComponent<Rigidbody>().velocity;
-			stoppedVelocity.x = stopSpeed;
-			newStoppedVelocity = stoppedVelocity;
-			GetComponent<Rigidbody>().velocity = newStoppedVelocity;
+			velocity = GetComponent<Rigidbody>().velocity;
+			velocity.x = 0;
+			GetComponent<Rigidbody>().velocity = velocity;
 		}
 	}
 
@@ -171,14 +150,12 @@ public class CarrierAI : MonoBehaviour
 				// Translate uses the raw sine without deltaTime, so the bob amplitude depends on
 				// frame rate.
 				transform.Translate (0, Mathf.Sin (counter) * vertAmount, 0);
-				int stopSpeed;
 				Vector3 velocity;
 				// Reaching x 580 ends the flight and reset sends the object home and deactivates
 				// it.
 				if (!(transform.position.x < 580)) {
-					stopSpeed = 0;
 					velocity = GetComponent<Rigidbody>().velocity;
-					velocity.x = stopSpeed;
+					velocity.x = 0;
 					GetComponent<Rigidbody>().velocity = velocity;
 					_isFlying = false;
 					_mySprite.Stop ();
@@ -190,11 +167,8 @@ public class CarrierAI : MonoBehaviour
 
 	public virtual void  change_sprite ( int whichType  )
 	{
-		int type;
-		int startX;
 		Vector3 startPosition;
 		int row;
-		int rowY;
 		Vector3 rowPosition;
 		_aSprite.Stop ();
 		_bSprite.Stop ();
@@ -205,22 +179,21 @@ public class CarrierAI : MonoBehaviour
 		// 999 picks a random type from 0 to 2; any other value outside 0 to 2 enables no sprite
 		// and leaves _mySprite as before, which may be null.
 		if (whichType == 999) {
-			_type = Mathf.FloorToInt ((float)Random.Range (0, 3));
+			_type = Mathf.FloorToInt (Random.Range (0, 3));
 		} else {
 			_type = whichType;
 		}
 		// Keeps CarrierDelegate's type in step with the sprite shown.
 		cDelegate._type = _type;
-		type = _type;
-		if (type == 0) {
+		if (_type == 0) {
 			_aSprite.gameObject.active = true;
 			_mySprite = _aSprite;
 		} else {
-			if (type == 1) {
+			if (_type == 1) {
 				_bSprite.gameObject.active = true;
 				_mySprite = _bSprite;
 			} else {
-				if (type == 2) {
+				if (_type == 2) {
 					_cSprite.gameObject.active = true;
 					_mySprite = _cSprite;
 				}
@@ -228,35 +201,30 @@ public class CarrierAI : MonoBehaviour
 		}
 		vertFactor = vertHigh;
 		_mySprite.Play ();
-		startX = -200;
 		startPosition = transform.position;
-		startPosition.x = startX;
+		startPosition.x = -200;
 		transform.position = startPosition;
 		// Random.Range(0, 4) returns 0 to 3, choosing one of four rows from y 400 to 550 in steps
 		// of 50.
-		row = Mathf.FloorToInt ((float)Random.Range (0, 4));
+		row = Mathf.FloorToInt (Random.Range (0, 4));
 		if (row == 0) {
-			rowY = 400;
 			rowPosition = transform.position;
-			rowPosition.y = rowY;
+			rowPosition.y = 400;
 			transform.position = rowPosition;
 		} else {
 			if (row == 1) {
-				rowY = 450;
 				rowPosition = transform.position;
-				rowPosition.y = rowY;
+				rowPosition.y = 450;
 				transform.position = rowPosition;
 			} else {
 				if (row == 2) {
-					rowY = 500;
 					rowPosition = transform.position;
-					rowPosition.y = rowY;
+					rowPosition.y = 500;
 					transform.position = rowPosition;
 				} else {
 					if (row == 3) {
-						rowY = 550;
 						rowPosition = transform.position;
-						rowPosition.y = rowY;
+						rowPosition.y = 550;
 						transform.position = rowPosition;
 					}
 				}
@@ -270,15 +238,10 @@ public class CarrierAI : MonoBehaviour
 	/// </summary>
 	public virtual void  remove_me ()
 	{
-		int stopSpeed;
 		Vector3 velocity;
-		Vector3 newVelocity;
-		stopSpeed = 0;
 		velocity = GetComponent<Rigidbody>().velocity;
-		newVelocity = GetComponent<Rigidbody>().velocity;
-		velocity.x = stopSpeed;
-		newVelocity = velocity;
-		GetComponent<Rigidbody>().velocity = newVelocity;
+		velocity.x = 0;
+		GetComponent<Rigidbody>().velocity = velocity;
 		_isFlying = false;
 		_mySprite.Stop ();
 		transform.position = homePosition;
