@@ -42,10 +42,10 @@ public class RewardCoinAI : MonoBehaviour
 	//Unity call back, received when the scene loads. Used to initialize variables etc.
 	public virtual void Start ()
 	{
-		GameObject player_script = GameObject.FindGameObjectWithTag("player_holder");
+		GameObject player_holder = GameObject.FindGameObjectWithTag("player_holder");
 		// Start needs an object tagged player_holder carrying PlayerAI; every sound and the
 		// continue step go through it.
-		_playerAIScript = (PlayerAI) player_script.GetComponent(typeof(PlayerAI)); 
+		_playerAIScript = (PlayerAI) player_holder.GetComponent(typeof(PlayerAI)); 
 		
 		hide_reward();
 	}	

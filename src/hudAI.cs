@@ -92,7 +92,7 @@ public class hudAI : MonoBehaviour{
 		_gameIsPaused = false;
 		// Parks the paused text at y 1000 before hiding it, so the next pause slides it from there
 		// down to 800.
-		gamePausedText.transform.localPosition = gamePausedText.transform.localPosition = new Vector3 (gamePausedText.transform.localPosition.x, 1000, gamePausedText.transform.localPosition.z);
+		gamePausedText.transform.localPosition = new Vector3 (gamePausedText.transform.localPosition.x, 1000, gamePausedText.transform.localPosition.z);
 		gamePausedText.gameObject.active = false;
 		
 		// Snaps the pause menu items back to their off-screen starting spots, so the next pause
