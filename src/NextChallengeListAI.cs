@@ -96,8 +96,8 @@ public class NextChallengeListAI : MonoBehaviour {
 		if(_ready.gameObject.active)
 		{
 			
-			float t_tempY = _ready.transform.localPosition.y + (_readySpeedY * Time.deltaTime);
-			_ready.transform.localPosition = new Vector3(_ready.transform.localPosition.x, t_tempY, _ready.transform.localPosition.z);
+			float t_newY = _ready.transform.localPosition.y + (_readySpeedY * Time.deltaTime);
+			_ready.transform.localPosition = new Vector3(_ready.transform.localPosition.x, t_newY, _ready.transform.localPosition.z);
 
 			if(_ready.transform.localPosition.y > 800)
 			{
@@ -110,8 +110,8 @@ public class NextChallengeListAI : MonoBehaviour {
 				_readySpeedY *= -1;
 			}
 			
-			float t_tempX = _ready.transform.localPosition.x + (_readySpeedX * Time.deltaTime);
-			_ready.transform.localPosition = new Vector3(t_tempX, _ready.transform.localPosition.y, _ready.transform.localPosition.z);
+			float t_newX = _ready.transform.localPosition.x + (_readySpeedX * Time.deltaTime);
+			_ready.transform.localPosition = new Vector3(t_newX, _ready.transform.localPosition.y, _ready.transform.localPosition.z);
 			
 			if(_ready.transform.localPosition.x > 100)
 			{
@@ -136,13 +136,13 @@ public class NextChallengeListAI : MonoBehaviour {
 		_ready.gameObject.active = false;
 		_sun.gameObject.SetActiveRecursively(false);
 		
-		int counter = 1000;
-		Vector3 myPosL = new Vector3(Random.Range(190, 290), counter, -150);
-		GameObject _levelObject = (GameObject) Instantiate(levelObject, myPosL, Quaternion.identity);
-		((BubbleObjectAI) _levelObject.GetComponent(typeof(BubbleObjectAI))).StartCoroutine_Auto(((BubbleObjectAI) _levelObject.GetComponent(typeof(BubbleObjectAI))).set_level(1 + PlayerAI._currLevel));
-		_levelObject.transform.rotation = Quaternion.Euler(0, 0, Random.Range(-8, 8));
+		int bubbleY = 1000;
+		Vector3 myPosL = new Vector3(Random.Range(190, 290), bubbleY, -150);
+		GameObject levelBubble = (GameObject) Instantiate(levelObject, myPosL, Quaternion.identity);
+		((BubbleObjectAI) levelBubble.GetComponent(typeof(BubbleObjectAI))).StartCoroutine_Auto(((BubbleObjectAI) levelBubble.GetComponent(typeof(BubbleObjectAI))).set_level(1 + PlayerAI._currLevel));
+		levelBubble.transform.rotation = Quaternion.Euler(0, 0, Random.Range(-8, 8));
 
-		counter += 200;
+		bubbleY += 200;
 		for(int i=0;i<goal_groups.length;i++)
 		{
 			// Each group waits a quarter second, so its bubbles and sound come in one after
@@ -154,14 +154,12 @@ public class NextChallengeListAI : MonoBehaviour {
 			GoalItem gi = (GoalItem) goal_groups[i];
 			for(int j=0;j<gi.needed;j++)
 			{
-				Vector3 myPos = new Vector3(Random.Range(190, 290), counter, -150);	
-				GameObject goalObject = (GameObject) Instantiate(bubbleObject, myPos, Quaternion.identity);
-				((BubbleObjectAI) goalObject.GetComponent(typeof(BubbleObjectAI))).set_animal(gi._type);
-				Quaternion rotation = goalObject.transform.rotation;
-				rotation = Quaternion.Euler(0, 0, Random.Range(0, 360));
-				goalObject.transform.rotation = rotation;
-				goalObject.rigidbody.AddTorque(new Vector3(Random.Range(-5, 5), 0, Random.Range(-5, 5)), ForceMode.Impulse);
-				counter += 130;
+				Vector3 myPos = new Vector3(Random.Range(190, 290), bubbleY, -150);	
+				GameObject goalBubble = (GameObject) Instantiate(bubbleObject, myPos, Quaternion.identity);
+				((BubbleObjectAI) goalBubble.GetComponent(typeof(BubbleObjectAI))).set_animal(gi._type);
+				goalBubble.transform.rotation = Quaternion.Euler(0, 0, Random.Range(0, 360));
+				goalBubble.rigidbody.AddTorque(new Vector3(Random.Range(-5, 5), 0, Random.Range(-5, 5)), ForceMode.Impulse);
+				bubbleY += 130;
 			}
 		}
 		
@@ -177,7 +175,6 @@ public class NextChallengeListAI : MonoBehaviour {
 		Vector3 readyPosition = _ready.transform.localPosition;
 		readyPosition.y = 255;
 		_ready.transform.localPosition = readyPosition;
-		readyPosition = _ready.transform.localPosition;
 		readyPosition.x = 0;
 		_ready.transform.localPosition = readyPosition;
 		_ready.active = true;
@@ -196,7 +193,7 @@ public class NextChallengeListAI : MonoBehaviour {
 	{
 		foreach(Transform item in transform)
 		{
-			if(((Object)item).name != "ready")
+			if(item.name != "ready")
 			{
 				Destroy(item.gameObject);
 			}
@@ -209,12 +206,10 @@ public class NextChallengeListAI : MonoBehaviour {
 	/// </summary>
 	public virtual void hide_me()
 	{
-		GameObject myGO = gameObject;
-			Hashtable h1;
-		h1 = new Hashtable();
-		((System.Collections.Hashtable)h1)["x"] = 800;
-		((System.Collections.Hashtable)h1)["time"] = 0.5f;
-		iTween.MoveTo(myGO, h1);
+		Hashtable moveArgs = new Hashtable();
+		moveArgs["x"] = 800;
+		moveArgs["time"] = 0.5f;
+		iTween.MoveTo(gameObject, moveArgs);
 		
 		((PlayerAI) _player.GetComponent(typeof(PlayerAI))).StartCoroutine_Auto(((PlayerAI) _player.GetComponent(typeof(PlayerAI))).play_level());
 		showing = false;
@@ -230,12 +225,12 @@ public class NextChallengeListAI : MonoBehaviour {
 	{
 		((PlayerAI) _player.GetComponent(typeof(PlayerAI))).play_sound(zapSound);
 		
-		GameObject _lightning;
+		GameObject lightning;
 		Vector3 myPosL = new Vector3(380, 854, -100);
-		_lightning = (GameObject) Instantiate(lightningZap, myPosL, Quaternion.identity);
-		_lightning.transform.localScale = new Vector3(2,2,1);
+		lightning = (GameObject) Instantiate(lightningZap, myPosL, Quaternion.identity);
+		lightning.transform.localScale = new Vector3(2,2,1);
 		
-		Destroy(_lightning, 0.3f);
+		Destroy(lightning, 0.3f);
 	}
 	
 	public virtual void Main()
