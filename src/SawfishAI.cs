@@ -53,9 +53,8 @@ public class SawfishAI : MonoBehaviour {
 		sawfish.Stop();
 		
 		// Parks the sawfish at the same depth where a dive ends.
-		var _dot_y = -550; 
 		Vector3 _pos = transform.position;
-		_pos.y = _dot_y; 
+		_pos.y = -550; 
 		transform.position = _pos;
 		
 	}
@@ -68,9 +67,8 @@ public class SawfishAI : MonoBehaviour {
 			if(diving){
 			targetX = _player.transform.position.x; 
 				
-							var _dot_x = Mathf.Lerp(transform.position.x,targetX,Time.deltaTime * 4.5f);
 							Vector3 _pos = transform.position;
-							_pos.x = _dot_x;
+							_pos.x = Mathf.Lerp(transform.position.x,targetX,Time.deltaTime * 4.5f);
 							transform.position = _pos;
 							
 							
@@ -100,7 +98,7 @@ public class SawfishAI : MonoBehaviour {
 				
 				//look for chance 
 					
-					if(canAttack == true){
+					if(canAttack){
 					
 					
 						var _randomChance = Random.Range(0,2000);
@@ -222,11 +220,11 @@ public IEnumerator dive(){
 			if(col.gameObject.layer == PlayerAI.playerLayer){
 				
 				//check dist 
-				var _dot_dist = Mathf.Abs(col.transform.position.x - transform.position.x);
+				var _dist = Mathf.Abs(col.transform.position.x - transform.position.x);
 				
 				// Only counts a hit when within 70 units on x, so a glancing trigger contact does
 				// not damage.
-				if(_dot_dist <= 70){
+				if(_dist <= 70){
 					
 					_playerScript.sawFishHit(transform.position);
 				}
