@@ -70,20 +70,20 @@ public class CloudAI : MonoBehaviour {
         if (!_gameIsPaused) {
             if (!(PlayerAI._levelWon)) {
                 _targetSpeed = currTargSpeed;
-                // Integer Range excludes its upper bound, so zapz runs from 0 to 19999. Either
+                // Integer Range excludes its upper bound, so zapRoll runs from 0 to 19999. Either
                 // branch fires on any roll from 19990 up when the cloud is idle, lightning is
                 // allowed and the player is not sunken, so the level test only decides which
                 // branch takes rolls 19998 and 19999. That gives 10 in 20000 per frame, about 1.8
                 // chances a minute at 60 frames per second.
-                int zapz = UnityEngine.Random.Range(0, 20000);
-                if (((((zapz >= 19998) && !(zapping)) && PlayerAI._lightningOK) && (PlayerAI._currLevel <= 20))) {
+                int zapRoll = UnityEngine.Random.Range(0, 20000);
+                if (((((zapRoll >= 19998) && !(zapping)) && PlayerAI._lightningOK) && (PlayerAI._currLevel <= 20))) {
                     if (!(PlayerAI._isSunken)) {
                         zapping = true;
                         StartCoroutine(zap_it());
                     }
                 }
                 else {
-                    if (((((zapz >= 19990) && !(zapping)) && PlayerAI._lightningOK) && !(PlayerAI._isSunken))) {
+                    if (((((zapRoll >= 19990) && !(zapping)) && PlayerAI._lightningOK) && !(PlayerAI._isSunken))) {
                         zapping = true;
                         StartCoroutine(zap_it());
                     }
@@ -139,9 +139,9 @@ public class CloudAI : MonoBehaviour {
         currTargSpeed = (95 / rscale);
         // z is overwritten with rscale, replacing the 20 set above, so depth order among the
         // clouds follows their size.
-        UnityEngine.Vector3 p = transform.position;
-        p.z = rscale;
-        transform.position = p;
+        UnityEngine.Vector3 pos = transform.position;
+        pos.z = rscale;
+        transform.position = pos;
     }
     
     // method: System.Void reset()
@@ -161,9 +161,9 @@ public class CloudAI : MonoBehaviour {
         rscale = UnityEngine.Random.Range(0.75f, 1.2f);
         yscale = UnityEngine.Random.Range(0.5f, 1.250f);
         currTargSpeed = (95 / rscale);
-        UnityEngine.Vector3 p = transform.position;
-        p.z = rscale;
-        transform.position = p;
+        UnityEngine.Vector3 pos = transform.position;
+        pos.z = rscale;
+        transform.position = pos;
     }
     
     // method: System.Collections.IEnumerator zap_it()
@@ -180,13 +180,12 @@ public class CloudAI : MonoBehaviour {
         bolt.transform.parent = transform;
         bolt.transform.localPosition = new UnityEngine.Vector3(UnityEngine.Random.Range(-10, 10), 0, 30);
         int hscale = UnityEngine.Random.Range(0, 2) * 2 - 1;
-        UnityEngine.Vector3 s = bolt.transform.localScale;
-        s.x = hscale;
-        bolt.transform.localScale = s;
+        UnityEngine.Vector3 boltScale = bolt.transform.localScale;
+        boltScale.x = hscale;
+        bolt.transform.localScale = boltScale;
         float rvscale = UnityEngine.Random.Range(0.25f, 3);
-        s = bolt.transform.localScale;
-        s.y = rvscale;
-        bolt.transform.localScale = s;
+        boltScale.y = rvscale;
+        bolt.transform.localScale = boltScale;
         // rgb sets the camera background flash (grey from 0.55 to 0.9) and also scales the zap
         // sprite's life. With rgb 0.2 the sprite is destroyed after 0.05 to 0.1 seconds, while the
         // coroutine waits the full 0.2.
@@ -209,15 +208,14 @@ public class CloudAI : MonoBehaviour {
     public virtual void chance_bolt() {
         // Rolls above 250 out of 0 to 999 drop a bolt, which is 749 in 1000, roughly three in
         // four.
-        int cscale = UnityEngine.Random.Range(0, 1000);
-        if ((cscale > 250)) {
+        int roll = UnityEngine.Random.Range(0, 1000);
+        if ((roll > 250)) {
             // The bolt spawns at the cloud's position, moved to depth 0, and its speed is set to
             // twice the negated RainDropper.speed.
             GameObject bolt = (GameObject)Instantiate(lightningBolt, transform.position, UnityEngine.Quaternion.identity);
-            int scaleZ = 0;
-            UnityEngine.Vector3 t = bolt.transform.position;
-            t.z = scaleZ;
-            bolt.transform.position = t;
+            UnityEngine.Vector3 boltPos = bolt.transform.position;
+            boltPos.z = 0;
+            bolt.transform.position = boltPos;
             ((LightningBoltAI)(bolt.GetComponent(typeof(LightningBoltAI)))).speed = (-RainDropper.speed * 2);
         }
     }
@@ -226,8 +224,8 @@ public class CloudAI : MonoBehaviour {
     public virtual void do_thunder_Sound() {
         // The integer Range returns 1, 2 or 3 with equal odds, so each thunder clip plays a third
         // of the time.
-        int r = UnityEngine.Mathf.FloorToInt(UnityEngine.Random.Range(1, 4));
-        switch (r) {
+        int whichThunder = UnityEngine.Mathf.FloorToInt(UnityEngine.Random.Range(1, 4));
+        switch (whichThunder) {
             case 1:
                 _playerScript.play_sound(thunderSound1);
                 break;
