@@ -66,27 +66,27 @@ public class OptionsMenuTitleAI : MonoBehaviour {
 				if(hitColliders.Length > 0)
 				{
 					Collider myCol = hitColliders[0];
-					if(((Object)myCol.transform).name == "DONE")
+					if(myCol.transform.name == "DONE")
 					{
 						doHammerSound();
 						hide_me();
 					}
-					else if(((Object)myCol.transform).name == "hard_hit")
+					else if(myCol.transform.name == "hard_hit")
 					{
 						doHammerSound();
-						((AudioSource) ((Component) _cam).GetComponent(typeof(AudioSource))).PlayOneShot(_lionSound);
+						((AudioSource) _cam.GetComponent(typeof(AudioSource))).PlayOneShot(_lionSound);
 						set_difficulty("hard");
 					}
-					else if(((Object)myCol.transform).name == "novice_hit")
+					else if(myCol.transform.name == "novice_hit")
 					{
 						doHammerSound();
-						((AudioSource) ((Component) _cam).GetComponent(typeof(AudioSource))).PlayOneShot(_monkeySound);
+						((AudioSource) _cam.GetComponent(typeof(AudioSource))).PlayOneShot(_monkeySound);
 						set_difficulty("novice");
 					}
-					else if(((Object)myCol.transform).name == "easy_hit")
+					else if(myCol.transform.name == "easy_hit")
 					{
 						doHammerSound();
-						((AudioSource) ((Component) _cam).GetComponent(typeof(AudioSource))).PlayOneShot(_giraffeSound);
+						((AudioSource) _cam.GetComponent(typeof(AudioSource))).PlayOneShot(_giraffeSound);
 						set_difficulty("easy");
 					}
 				}
@@ -100,9 +100,9 @@ public class OptionsMenuTitleAI : MonoBehaviour {
 		{
 			// The int Random.Range(1, 3) returns 1 or 2, so the two clicks play with about equal
 			// odds. FloorToInt leaves the value unchanged.
-			int rand = Mathf.FloorToInt(Random.Range(1, 3));
-			if(rand <= 1) ((AudioSource) ((Component) _cam).GetComponent(typeof(AudioSource))).PlayOneShot(hammerClick1);
-			else ((AudioSource) ((Component) _cam).GetComponent(typeof(AudioSource))).PlayOneShot(hammerClick2);
+			int whichClick = Mathf.FloorToInt(Random.Range(1, 3));
+			if(whichClick <= 1) ((AudioSource) _cam.GetComponent(typeof(AudioSource))).PlayOneShot(hammerClick1);
+			else ((AudioSource) _cam.GetComponent(typeof(AudioSource))).PlayOneShot(hammerClick2);
 		}
 	}
 	
@@ -112,9 +112,9 @@ public class OptionsMenuTitleAI : MonoBehaviour {
 	/// over 0.35, and easy at 1.15 over 0.75 with an elastic ease. An unmatched string changes no
 	/// sprites but is still saved.
 	/// </summary>
-	public virtual void set_difficulty(string val)
+	public virtual void set_difficulty(string difficulty)
 	{
-		switch(val)
+		switch(difficulty)
 		{
 		case "easy": 
 			_hardOn.active = false;
@@ -124,15 +124,14 @@ public class OptionsMenuTitleAI : MonoBehaviour {
 			_easyOff.active = false;
 			_easyOn.active = true;
 			_easyOn.transform.localScale = new Vector3(1.15f, 1.15f, 1);
-			Hashtable h21;
-		h21 = new Hashtable();
-		((System.Collections.Hashtable)h21)["x"] = 1;
-		((System.Collections.Hashtable)h21)["y"] = 1;
-		((System.Collections.Hashtable)h21)["z"] = 1;
-		((System.Collections.Hashtable)h21)["isLocal"] = true;
-		((System.Collections.Hashtable)h21)["time"] = 0.75f;
-		((System.Collections.Hashtable)h21)["easetype"] = "easeOutElastic";
-		iTween.ScaleTo(_easyOn, h21);
+			Hashtable easyArgs = new Hashtable();
+			easyArgs["x"] = 1;
+			easyArgs["y"] = 1;
+			easyArgs["z"] = 1;
+			easyArgs["isLocal"] = true;
+			easyArgs["time"] = 0.75f;
+			easyArgs["easetype"] = "easeOutElastic";
+			iTween.ScaleTo(_easyOn, easyArgs);
 			break;
 			
 		case "novice": 
@@ -143,15 +142,14 @@ public class OptionsMenuTitleAI : MonoBehaviour {
 			_noviceOn.active = true;
 			_noviceOff.active = false;
 			_noviceOn.transform.localScale = new Vector3( 1.5f, 1.5f, 1);
-			Hashtable h22;
-		h22 = new Hashtable();
-		((System.Collections.Hashtable)h22)["x"] = 1;
-		((System.Collections.Hashtable)h22)["y"] = 1;
-		((System.Collections.Hashtable)h22)["z"] = 1;
-		((System.Collections.Hashtable)h22)["isLocal"] = true;
-		((System.Collections.Hashtable)h22)["time"] = 0.35f;
-		((System.Collections.Hashtable)h22)["easetype"] = "easeOutBounce";
-		iTween.ScaleTo(_noviceOn, h22);
+			Hashtable noviceArgs = new Hashtable();
+			noviceArgs["x"] = 1;
+			noviceArgs["y"] = 1;
+			noviceArgs["z"] = 1;
+			noviceArgs["isLocal"] = true;
+			noviceArgs["time"] = 0.35f;
+			noviceArgs["easetype"] = "easeOutBounce";
+			iTween.ScaleTo(_noviceOn, noviceArgs);
 			break;
 			
 		case "hard": 
@@ -162,19 +160,18 @@ public class OptionsMenuTitleAI : MonoBehaviour {
 			_noviceOn.active = false;
 			_noviceOff.active = true;
 			_hardOn.transform.localScale = new Vector3( 2f, 2f, 1);
-			Hashtable h23;
-		h23 = new Hashtable();
-		((System.Collections.Hashtable)h23)["x"] = 1;
-		((System.Collections.Hashtable)h23)["y"] = 1;
-		((System.Collections.Hashtable)h23)["z"] = 1;
-		((System.Collections.Hashtable)h23)["isLocal"] = true;
-		((System.Collections.Hashtable)h23)["time"] = 0.15f;
-		((System.Collections.Hashtable)h23)["easetype"] = "easeOutBounce";
-		iTween.ScaleTo(_hardOn, h23);
+			Hashtable hardArgs = new Hashtable();
+			hardArgs["x"] = 1;
+			hardArgs["y"] = 1;
+			hardArgs["z"] = 1;
+			hardArgs["isLocal"] = true;
+			hardArgs["time"] = 0.15f;
+			hardArgs["easetype"] = "easeOutBounce";
+			iTween.ScaleTo(_hardOn, hardArgs);
 			break;
 		}
 		
-		PlayerPrefs.SetString("game difficulty", val);
+		PlayerPrefs.SetString("game difficulty", difficulty);
 	}
 	
 	/// <summary>
