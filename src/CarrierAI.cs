@@ -54,16 +54,16 @@ public class CarrierAI : MonoBehaviour
 
 	public virtual void  OnGameStart ()
 	{
-		string text;
+		string difficulty;
 		// Any stored difficulty other than these three leaves _speed at its current value.
-		text = PlayerPrefs.GetString ("game difficulty");
-		if (text == "easy") {
+		difficulty = PlayerPrefs.GetString ("game difficulty");
+		if (difficulty == "easy") {
 			_speed = 300f;
 		}
-		if (text == "novice") {
+		if (difficulty == "novice") {
 			_speed = 400f;
 		}
-		if (text == "hard") {
+		if (difficulty == "hard") {
 			_speed = 500f;
 		}
 	}
