@@ -81,17 +81,17 @@ public class AudioControllerAI : MonoBehaviour
 		{
 			if(Input.GetMouseButtonDown(0))
 			{
-				Vector3 screenPos = _cam.ScreenToWorldPoint(Input.mousePosition);
+				Vector3 clickPos = _cam.ScreenToWorldPoint(Input.mousePosition);
 				// Every collider within radius 5 of the click point is passed by GameObject name
 				// to set_button. A name that matches no case leaves the state unchanged and only
 				// reapplies audioVolume to the AudioSource.
-				Collider[] cols = Physics.OverlapSphere(screenPos,5);
+				Collider[] cols = Physics.OverlapSphere(clickPos,5);
 				
-				foreach(Collider q in cols)
+				foreach(Collider col in cols)
 				{
-					if(q)
+					if(col)
 					{
-						set_button(q.transform.name);
+						set_button(col.transform.name);
 					}
 				}
 			}

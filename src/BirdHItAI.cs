@@ -66,7 +66,7 @@ public class BirdHItAI : MonoBehaviour
 		}
 	}
 	
-	public virtual void  fly ( int  whichType  , Vector3  tp  ){
+	public virtual void  fly ( int  whichType  , Vector3  target  ){
 		// Any whichType other than 0, 1 or 2 keeps the current sprite.
 		switch(whichType)
 		{
@@ -83,7 +83,7 @@ public class BirdHItAI : MonoBehaviour
 		break;
 		}
 		
-		_targetPos = tp;
+		_targetPos = target;
 		_targetPos.z = -80;
 		
 		velSpeed = 1;

@@ -24,18 +24,14 @@ public class BirdMenuAI : MonoBehaviour
 	public virtual void  Update ()
 	{
 		if (_showing) {
-			Vector3 position;
-			Vector3 newPosition;
 			// Phase advances at 2 radians per second, so one full bob cycle takes about 3.14
 			// seconds.
 			counter += 2 * Time.deltaTime;
-			position = _birdGroup.transform.localPosition;
-			newPosition = _birdGroup.transform.localPosition;
+			Vector3 position = _birdGroup.transform.localPosition;
 			// Adds the sine to the current y every frame, so the offset accumulates; peak step is
 			// 0.05 units per frame.
 			position.y = (_birdGroup.transform.localPosition.y + (Mathf.Sin (counter) * 0.05f));
-			newPosition = position;
-			_birdGroup.transform.localPosition = newPosition;
+			_birdGroup.transform.localPosition = position;
 		}
 	}
 
@@ -82,11 +78,11 @@ public class BirdMenuAI : MonoBehaviour
 		// Each bird starts 0.5 s after the previous one; after the fifth (index 4) an extra 0.8 s
 		// gap is added, e.g. delays 0, 0.5, 1.0, 1.5, 2.0, then 3.3, 3.8, 4.3.
 		for (int i = 0; i < arrayList.Count; i++) {
-			GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate (_titleBird, Vector3.zero, Quaternion.identity);
-			gameObject.transform.parent = transform;
-			gameObject.transform.localPosition = new Vector3 (350, 250, 1);
-			TitleBirdAI bam = (TitleBirdAI)gameObject.GetComponent (typeof(TitleBirdAI));
-			bam.init (delay, (string)arrayList [i]);
+			GameObject bird = (GameObject)UnityEngine.Object.Instantiate (_titleBird, Vector3.zero, Quaternion.identity);
+			bird.transform.parent = transform;
+			bird.transform.localPosition = new Vector3 (350, 250, 1);
+			TitleBirdAI titleBird = (TitleBirdAI)bird.GetComponent (typeof(TitleBirdAI));
+			titleBird.init (delay, (string)arrayList [i]);
 			delay += 0.5f;
 			if (i == 4) {
 				delay += 0.8f;
@@ -94,17 +90,17 @@ public class BirdMenuAI : MonoBehaviour
 			// Index 7 is the final entry of the eight-name list; changing the list length requires
 			// moving this index.
 			if (i == 7) {
-				((TitleBirdAI)gameObject.GetComponent (typeof(TitleBirdAI)))._isLastBird = true;
+				titleBird._isLastBird = true;
 			}
-			_titleBirds.Add (gameObject);
+			_titleBirds.Add (bird);
 		}
 	}
 
 	public virtual void reset_birds ()
 	{
 		for (int i = 0; i < _titleBirds.Count; i++) {
-			GameObject gameObject = (GameObject)_titleBirds [i];
-			((TitleBirdAI)gameObject.GetComponent (typeof(TitleBirdAI))).reset_me ();
+			GameObject bird = (GameObject)_titleBirds [i];
+			((TitleBirdAI)bird.GetComponent (typeof(TitleBirdAI))).reset_me ();
 		}
 	}
 

@@ -19,9 +19,9 @@ public class BoatHealthAI : MonoBehaviour
 	/// Values 0 to 5 pick increasing damage sprites; only 5 starts the SOS animation. Value 6 stops
 	/// SOS but keeps the current sprite, and any other value changes nothing.
 	/// </summary>
-	public virtual void  update_health ( int val  )
+	public virtual void  update_health ( int level  )
 	{
-		switch (val) {
+		switch (level) {
 		case 0:
 			_boatSprite.spriteId = _boatSprite.GetSpriteIdByName ("health_full");
 			_sos.StopAndResetFrame ();

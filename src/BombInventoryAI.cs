@@ -19,10 +19,10 @@ public class BombInventoryAI : MonoBehaviour
 
 	public virtual void  Update ()
 	{
-		Vector3 vector = _cam.ScreenToWorldPoint (Input.mousePosition);
+		Vector3 tapPos = _cam.ScreenToWorldPoint (Input.mousePosition);
 		if (Input.GetMouseButtonDown (0) && bomb_count >= 1) {
 			// Only taps in the bottom-left world area with x and y both under 60 fire the bomb.
-			if (!(vector.x >= 60) && !(vector.y >= 60)) {
+			if (!(tapPos.x >= 60) && !(tapPos.y >= 60)) {
 				use_bomb ();
 			}
 		}
@@ -39,18 +39,12 @@ public class BombInventoryAI : MonoBehaviour
 
 	public virtual void  use_bomb ()
 	{
-		object[] allObjects;
-		object[] objects;
-		int i;
-		System.Object item;
 		_buttonSprite.gameObject.active = false;
 		// Resets the count to zero, so one tap spends every stored bomb at once.
 		bomb_count = 0;
-		allObjects = UnityEngine.Object.FindObjectsOfType (typeof(GameObject));
-		objects = allObjects;
-		for (i = 0; i < objects.Length; i++) {
-			item = (System.Object)objects [i];
-			((GameObject)item).SendMessage ("drop_bomb", SendMessageOptions.DontRequireReceiver);
+		object[] objects = UnityEngine.Object.FindObjectsOfType (typeof(GameObject));
+		for (int i = 0; i < objects.Length; i++) {
+			((GameObject)objects [i]).SendMessage ("drop_bomb", SendMessageOptions.DontRequireReceiver);
 		}
 	}
 

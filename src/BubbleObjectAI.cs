@@ -51,12 +51,12 @@ public class BubbleObjectAI : MonoBehaviour
 			_force = -4500f;
 		}
 		_sForce = -20000f;
-		_camAudio = (AudioSource)((Component)Camera.mainCamera).GetComponent (typeof(AudioSource));
+		_camAudio = (AudioSource)Camera.mainCamera.GetComponent (typeof(AudioSource));
 	}
 
-	public virtual IEnumerator  set_level ( int val  )
+	public virtual IEnumerator  set_level ( int level  )
 	{
-		levelTextMesh.text = val.ToString ();
+		levelTextMesh.text = level.ToString ();
 		levelTextMesh.Commit ();
 		// Random bouncing is enabled only 4 seconds after the level number is set.
 		yield return new WaitForSeconds (3f + 1f);
@@ -71,33 +71,21 @@ public class BubbleObjectAI : MonoBehaviour
 
 	public virtual void  FixedUpdate ()
 	{
-		int roll;
-		float fallSpeed;
-		Vector3 velocity;
-		Vector3 newVelocity;
-		float bounceSpeed;
-		Vector3 bounceVelocity;
-		Vector3 newBounceVelocity;
-		roll = 0;
 		// Adds extra downward acceleration on top of physics gravity every fixed step.
-		fallSpeed = GetComponent<Rigidbody>().velocity.y + (_force * Time.deltaTime);
-		velocity = GetComponent<Rigidbody>().velocity;
-		newVelocity = GetComponent<Rigidbody>().velocity;
+		float fallSpeed = GetComponent<Rigidbody>().velocity.y + (_force * Time.deltaTime);
+		Vector3 velocity = GetComponent<Rigidbody>().velocity;
 		velocity.y = fallSpeed;
-		newVelocity = velocity;
-		GetComponent<Rigidbody>().velocity = newVelocity;
+		GetComponent<Rigidbody>().velocity = velocity;
 		if (buggy && _collided) {
-			roll = Random.Range (0, 2000);
+			int roll = Random.Range (0, 2000);
 			// Roll is 0 to 1999, so values 1971 to 1999 give about a 1.45% chance per fixed step
 			// of a random spin and upward kick.
 			if (roll > 1970) {
 				GetComponent<Rigidbody>().AddTorque (new Vector3 (0, 0, Random.Range (_randomForceLow, _randomForceHigh)), ForceMode.Impulse);
-				bounceSpeed = GetComponent<Rigidbody>().velocity.y + Random.Range (lowBounce, highBounce);
-				bounceVelocity = GetComponent<Rigidbody>().velocity;
-				newBounceVelocity = GetComponent<Rigidbody>().velocity;
+				float bounceSpeed = GetComponent<Rigidbody>().velocity.y + Random.Range (lowBounce, highBounce);
+				Vector3 bounceVelocity = GetComponent<Rigidbody>().velocity;
 				bounceVelocity.y = bounceSpeed;
-				newBounceVelocity = bounceVelocity;
-				GetComponent<Rigidbody>().velocity = newBounceVelocity;
+				GetComponent<Rigidbody>().velocity = bounceVelocity;
 			}
 		}
 	}

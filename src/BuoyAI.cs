@@ -20,18 +20,12 @@ public class BuoyAI : MonoBehaviour
 
 	public virtual void  show_buoy ( int level  )
 	{
-		Vector3 position;
-		int startX;
-		Vector3 newPosition;
 		_textMesh.text = level.ToString ();
 		_textMesh.Commit ();
 		// Each call restarts the drift from x -10; Update stops it once x reaches 10.
-		startX = -10;
-		position = transform.position;
-		newPosition = transform.position;
-		position.x = startX;
-		newPosition = position;
-		transform.position = newPosition;
+		Vector3 position = transform.position;
+		position.x = -10;
+		transform.position = position;
 		_isAnimating = true;
 	}
 

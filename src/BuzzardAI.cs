@@ -23,14 +23,14 @@ public class BuzzardAI : MonoBehaviour
 	public virtual void  Start ()
 	{
 		dir = 1;
-		_playerScript = (PlayerAI)((GameObject)GameObject.FindGameObjectWithTag ("player_holder")).GetComponent (typeof(PlayerAI));
+		_playerScript = (PlayerAI)GameObject.FindGameObjectWithTag ("player_holder").GetComponent (typeof(PlayerAI));
 	}
 
 	public virtual void  Update ()
 	{
 		if (!_gameIsPaused) {
 			if (_isActive) {
-				transform.Translate (speed * ((float)dir) * Time.deltaTime, 0, 0);
+				transform.Translate (speed * dir * Time.deltaTime, 0, 0);
 				// Deactivates on leaving the band from -280 to 680, the same x values activate_me
 				// spawns at.
 				if (transform.position.x > 680 || !(transform.position.x >= -280)) {
@@ -48,7 +48,7 @@ public class BuzzardAI : MonoBehaviour
 
 	public virtual void  OnGameWon ()
 	{
-		UnityEngine.Object.Destroy (((Component)this).gameObject);
+		UnityEngine.Object.Destroy (gameObject);
 	}
 
 	public virtual void  OnPauseGame ()
@@ -63,35 +63,23 @@ public class BuzzardAI : MonoBehaviour
 
 	public virtual void  activate_me ()
 	{
-		int side;
-		int height;
-		Vector3 position;
-		Vector3 rightPosition;
-		int rightX;
-		Vector3 newPosition;
-		int leftX;
-		Vector3 leftPosition;
 		// Spawning depends on this string flag being exactly "yes".
 		if (PlayerAI._buzzardsOK == "yes") {
 			speed = Random.Range (150, 425);
-			height = Random.Range (250, 700);
-			position = transform.position;
-			newPosition = transform.position;
+			int height = Random.Range (250, 700);
+			Vector3 position = transform.position;
 			position.y = height;
-			newPosition = position;
-			transform.position = newPosition;
-			side = Random.Range (0, 10);
+			transform.position = position;
+			int side = Random.Range (0, 10);
 			// Side values 0 to 9 give the right edge for 6 to 9 (40%) and the left edge otherwise
 			// (60%).
 			if (side > 5) {
-				rightX = 680;
-				rightPosition = transform.position;
-				rightPosition.x = rightX;
+				Vector3 rightPosition = transform.position;
+				rightPosition.x = 680;
 				transform.position = rightPosition;
 			} else {
-				leftX = -280;
-				leftPosition = transform.position;
-				leftPosition.x = leftX;
+				Vector3 leftPosition = transform.position;
+				leftPosition.x = -280;
 				transform.position = leftPosition;
 			}
 			// Spawns left of 240 fly right, others fly left and are mirrored.
@@ -126,13 +114,13 @@ public class BuzzardAI : MonoBehaviour
 
 	public virtual void  OnTriggerEnter ( Collider  col  )
 	{
-		if ((bool)(UnityEngine.Object)col) {
-			if (((Component)((Component)col).transform).gameObject.layer == PlayerAI.gameItem) {
+		if (col) {
+			if (col.transform.gameObject.layer == PlayerAI.gameItem) {
 				if (_isActive) {
 					// Only unanchored items carrying RainDrop_AI are knocked back.
-					if ((bool)(UnityEngine.Object)(RainDrop_AI)((Component)((Component)col).transform).GetComponent (typeof(RainDrop_AI))) {
-						if (!((RainDrop_AI)((Component)((Component)col).transform).GetComponent (typeof(RainDrop_AI)))._isAnchored) {
-							((RainDrop_AI)((Component)((Component)col).transform).GetComponent (typeof(RainDrop_AI))).buzzard_bounce (transform.position.x);
+					if (col.transform.GetComponent (typeof(RainDrop_AI))) {
+						if (!((RainDrop_AI)col.transform.GetComponent (typeof(RainDrop_AI)))._isAnchored) {
+							((RainDrop_AI)col.transform.GetComponent (typeof(RainDrop_AI))).buzzard_bounce (transform.position.x);
 							// Deactivated during the hit pause so the same buzzard cannot knock
 							// another item until switch_direction reactivates it.
 							_isActive = false;

@@ -56,7 +56,7 @@ public class CameraOrbit : MonoBehaviour
 	public virtual void  Start ()
 	{
 		// request a higher target framerate.
-		Application.targetFrameRate = (int) 200f;
+		Application.targetFrameRate = 200;
 	
 		// store the initial angle of the camera.
 		// this will be modified and used during the apply phase of our controller script.

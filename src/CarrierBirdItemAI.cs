@@ -49,9 +49,8 @@ public class CarrierBirdItemAI : MonoBehaviour
     {
         if (_isFlying)
         {
-            var velo3 = (_dir*_speed);
             Vector3 velocity = this.rigidbody.velocity;
-            velocity.x = velo3;
+            velocity.x = _dir*_speed;
             this.rigidbody.velocity = velocity;
         }
     }
@@ -135,12 +134,12 @@ public class CarrierBirdItemAI : MonoBehaviour
     /// All three item sprites are hidden first, so an item outside 0 to 2 leaves the bird showing
     /// no item. The type is still passed to CarrierDelegate.
     /// </summary>
-    public void change_sprite(int _item)
+    public void change_sprite(int item)
     {
         _bomb.gameObject.active = false;
         _clock.gameObject.active = false;
         _hammer.gameObject.active = false;
-        _type = _item;
+        _type = item;
         switch (_type)
         {
 	        case 0:

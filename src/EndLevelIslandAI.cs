@@ -31,10 +31,9 @@ public class EndLevelIslandAI : MonoBehaviour {
     // method: System.Void Start()
     public virtual void Start() {
         speed = 2;
-        int t = -800;
-        UnityEngine.Vector3 a = transform.position;
-        a.x = t;
-        transform.position = a;
+        UnityEngine.Vector3 pos = transform.position;
+        pos.x = -800;
+        transform.position = pos;
         isNewGame = true;
     }
     
@@ -44,10 +43,9 @@ public class EndLevelIslandAI : MonoBehaviour {
             // The lerp moves a fixed fraction of the remaining gap each frame, so the island slows
             // as it nears the target. At speed 8 and 60 frames per second it covers the 1040 units
             // from -800 to within 20 of 240 in about 28 frames.
-            float val = UnityEngine.Mathf.Lerp(transform.position.x, _targetX, (UnityEngine.Time.deltaTime * speed));
-            UnityEngine.Vector3 a = transform.position;
-            a.x = val;
-            transform.position = a;
+            UnityEngine.Vector3 pos = transform.position;
+            pos.x = UnityEngine.Mathf.Lerp(transform.position.x, _targetX, (UnityEngine.Time.deltaTime * speed));
+            transform.position = pos;
             if (_isArriving) {
                 if ((transform.position.x > 150)) {
                     RainDropper._canDrop = false;
@@ -64,10 +62,10 @@ public class EndLevelIslandAI : MonoBehaviour {
     
     // method: System.Void clear_children()
     public virtual void clear_children() {
-        UnityEngine.GameObject[] childs = GameObject.FindGameObjectsWithTag("stuntDouble");
+        UnityEngine.GameObject[] stuntDoubles = GameObject.FindGameObjectsWithTag("stuntDouble");
         int i = 0;
-        while ((i < childs.Length)) {
-            UnityEngine.GameObject child = childs[i];
+        while ((i < stuntDoubles.Length)) {
+            UnityEngine.GameObject child = stuntDoubles[i];
             ((StuntDouble_AI)(child.GetComponent(typeof(StuntDouble_AI)))).deactivate_me();
             ++i;
         }
@@ -88,10 +86,9 @@ public class EndLevelIslandAI : MonoBehaviour {
                 speed = 8;
             }
             dir = 1;
-            int t = -800;
-            UnityEngine.Vector3 a = transform.position;
-            a.x = t;
-            transform.position = a;
+            UnityEngine.Vector3 pos = transform.position;
+            pos.x = -800;
+            transform.position = pos;
             _targetX = 240;
             _summary = true;
             _isLeaving = false;
@@ -106,10 +103,9 @@ public class EndLevelIslandAI : MonoBehaviour {
     // method: System.Collections.IEnumerator hide_me()
     public virtual IEnumerator hide_me() {
         if (!(isNewGame)) {
-            int t = 900;
-            UnityEngine.Vector3 a = transform.position;
-            a.x = t;
-            transform.position = a;
+            UnityEngine.Vector3 pos = transform.position;
+            pos.x = 900;
+            transform.position = pos;
             clear_children();
             ((PlayerAI)(_player.GetComponent(typeof(PlayerAI))))._tallying = false;
             _summary = true;
@@ -131,9 +127,8 @@ public class EndLevelIslandAI : MonoBehaviour {
         // Stops any slide and disarms the summary, so an interrupted arrival will not start it.
         _summary = false;
         _isAnimating = false;
-        int t = -800;
-        UnityEngine.Vector3 a = transform.position;
-        a.x = t;
-        transform.position = a;
+        UnityEngine.Vector3 pos = transform.position;
+        pos.x = -800;
+        transform.position = pos;
     }
 }
