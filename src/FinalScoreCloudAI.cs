@@ -29,15 +29,14 @@ public class FinalScoreCloudAI : MonoBehaviour {
     // method: void reset()
     public virtual void reset() {
         transform.localPosition = new UnityEngine.Vector3(UnityEngine.Random.Range(-2000, -500), UnityEngine.Random.Range(-450, 450), 20);
-        float ffscale = UnityEngine.Random.Range(0.75f, 1.2f);
+        float depthFactor = UnityEngine.Random.Range(0.75f, 1.2f);
         yscale = UnityEngine.Random.Range(0.5f, 1.250f);
         // Speed is an integer from 120 to 299 units per second.
         speed = UnityEngine.Random.Range(120, 300);
         // Depth is -10 times a random value from 0.75 to 1.2, so clouds sit between z -12 and
         // -7.5.
-        float df = (-ffscale * 10);
-        UnityEngine.Vector3 f = transform.localPosition;
-        f.z = df;
-        transform.localPosition = f;
+        UnityEngine.Vector3 pos = transform.localPosition;
+        pos.z = (-depthFactor * 10);
+        transform.localPosition = pos;
     }
 }

@@ -43,13 +43,12 @@ public class FloorMover : MonoBehaviour {
     public virtual void Update() {
         if ((!(_gameIsPaused) && updateMe)) {
             offset += (scrollSpeed * UnityEngine.Time.deltaTime);
-            if (((bool)_targetSpot)) {
+            if (_targetSpot) {
                 // The spot bobs between y 146 and 154. Because offset grows 0.5 per second, the
                 // sine advances 3.75 radians a second, about one bob every 1.7 seconds.
-                float yp = (150 + (UnityEngine.Mathf.Sin((offset * 7.5f)) * 4));
-                UnityEngine.Vector3 p = _targetSpot.transform.localPosition;
-                p.y = yp;
-                _targetSpot.transform.localPosition = p;
+                UnityEngine.Vector3 spotPos = _targetSpot.transform.localPosition;
+                spotPos.y = (150 + (UnityEngine.Mathf.Sin((offset * 7.5f)) * 4));
+                _targetSpot.transform.localPosition = spotPos;
             }
             _level = UnityEngine.Mathf.Lerp(_level, target_level, UnityEngine.Time.deltaTime);
             renderer.material.SetTextureOffset("_MainTex", new UnityEngine.Vector2(offset, 0));

@@ -144,14 +144,13 @@ public class GAMEOVER_AI : MonoBehaviour
 
 	public virtual void make_clouds()
 	{
-		int i = 0;
-		for (i = 0; i < 8; i += 1)
+		for (int i = 0; i < 8; i += 1)
 		{
 			// Clouds spawn far off screen; reset is expected to place them.
-			GameObject o = (GameObject)UnityEngine.Object.Instantiate(_cloud, new Vector3(-1000, -1000, 1000), Quaternion.identity);
+			GameObject cloud = (GameObject)UnityEngine.Object.Instantiate(_cloud, new Vector3(-1000, -1000, 1000), Quaternion.identity);
 			// Parenting to the backdrop makes clouds follow its transform.
-			o.transform.parent = _redBGSprite.transform;
-			((FinalScoreCloudAI)o.GetComponent(typeof(FinalScoreCloudAI))).reset();
+			cloud.transform.parent = _redBGSprite.transform;
+			((FinalScoreCloudAI)cloud.GetComponent(typeof(FinalScoreCloudAI))).reset();
 		}
 		_playerAIScript.play_finalScore_music();
 	}

@@ -35,10 +35,10 @@ public class GameManager_script : MonoBehaviour
 		{	
 		// Each copy starts 80 pixels below the top, at a random x kept at least 10 from either
 		// edge.
-		tk2dSprite q = (tk2dSprite) Instantiate(_sprite,new Vector3(UnityEngine.Random.Range(10,WIDTH-10),HEIGHT-80,0), Quaternion.identity);
+		tk2dSprite animal = (tk2dSprite) Instantiate(_sprite,new Vector3(UnityEngine.Random.Range(10,WIDTH-10),HEIGHT-80,0), Quaternion.identity);
 		
 		// The int overload of Random.Range excludes its upper bound, so the id is 0 through 7.
-		q.spriteId = UnityEngine.Random.Range(0,8);;
+		animal.spriteId = UnityEngine.Random.Range(0,8);
 		}
 	}
 }

@@ -34,7 +34,7 @@ public class GamePoolObject : MonoBehaviour
 		// The pool survives scene loads, so its objects persist between levels.
 		DontDestroyOnLoad(transform.gameObject);
 		// A timeout of -1 keeps the screen from dimming during play.
-		Screen.sleepTimeout = (-1);
+		Screen.sleepTimeout = SleepTimeout.NeverSleep;
 	}
 
 	public virtual void destroy_me()
@@ -44,23 +44,22 @@ public class GamePoolObject : MonoBehaviour
 
 	public virtual void OnGameWon()
 	{
-		int i = 0;
-		for (i = 0; i < _animalPool.length; i++)
+		for (int i = 0; i < _animalPool.length; i++)
 		{
-			GameObject o = (GameObject)_animalPool[i];
-			Destroy(o);
+			GameObject animal = (GameObject)_animalPool[i];
+			Destroy(animal);
 		}
 
-		for (i = 0; i < _rainPool.length; i++)
+		for (int i = 0; i < _rainPool.length; i++)
 		{
-			GameObject o = (GameObject)_rainPool[i];
-			Destroy(o);
+			GameObject drop = (GameObject)_rainPool[i];
+			Destroy(drop);
 		}
 
-		for (i = 0; i < _carrierPool.length; i++)
+		for (int i = 0; i < _carrierPool.length; i++)
 		{
-			GameObject o = (GameObject)_carrierPool[i];
-			Destroy(o);
+			GameObject carrier = (GameObject)_carrierPool[i];
+			Destroy(carrier);
 		}
 	}
 
@@ -84,14 +83,13 @@ public class GamePoolObject : MonoBehaviour
 
 	public virtual void wash_animals()
 	{
-		int i = 0;
-		for (i = 0; i < _animalPool.length; i += 1)
+		for (int i = 0; i < _animalPool.length; i += 1)
 		{
-			GameObject o = (GameObject)_animalPool[i];
+			GameObject animal = (GameObject)_animalPool[i];
 			// Destroyed entries stay in the array and test false, so they are skipped.
-			if (o)
+			if (animal)
 			{
-				((RainDrop_AI)o.GetComponent(typeof(RainDrop_AI))).wash_me();
+				((RainDrop_AI)animal.GetComponent(typeof(RainDrop_AI))).wash_me();
 			}
 		}
 	}
@@ -99,48 +97,47 @@ public class GamePoolObject : MonoBehaviour
 	public virtual void build_animal_pool()
 	{
 		// Each entry is 70 units above the previous, so 300 animals span y 0 to 20930.
-		var y = (float)0;
-		var _weyin = -100f;
+		float y = 0;
 		for (int i = 0; i < 300; i += 1)
 		{
-			Vector3 v = new Vector3(-2500, y, _weyin);
+			Vector3 pos = new Vector3(-2500, y, -100f);
 			y += 70;
 			// The animal pool is built from the rain prefab.
-			GameObject o = (GameObject)UnityEngine.Object.Instantiate(_rain, v, Quaternion.identity);
-			((RainDrop_AI)o.GetComponent(typeof(RainDrop_AI))).homePosition = o.transform.position;
-			((Props)o.GetComponent(typeof(Props))).reset_skulls();
-			o.SetActiveRecursively(false);
-			_animalPool.push(o);
+			GameObject animal = (GameObject)UnityEngine.Object.Instantiate(_rain, pos, Quaternion.identity);
+			((RainDrop_AI)animal.GetComponent(typeof(RainDrop_AI))).homePosition = animal.transform.position;
+			((Props)animal.GetComponent(typeof(Props))).reset_skulls();
+			animal.SetActiveRecursively(false);
+			_animalPool.push(animal);
 		}
 	}
 
 	public virtual void build_rain_pool()
 	{
-		var y = (float)0;
+		float y = 0;
 		for (int i = 0; i < 9; i += 1)
 		{
-			Vector3 v = new Vector3(-2560, y, -100);
+			Vector3 pos = new Vector3(-2560, y, -100);
 			y += 70;
-			GameObject o = (GameObject)UnityEngine.Object.Instantiate(_rain, v, Quaternion.identity);
-			((RainDrop_AI)o.GetComponent(typeof(RainDrop_AI))).homePosition = o.transform.position;
-			((Props)o.GetComponent(typeof(Props))).reset_skulls();
-			_rainPool.push(o);
+			GameObject drop = (GameObject)UnityEngine.Object.Instantiate(_rain, pos, Quaternion.identity);
+			((RainDrop_AI)drop.GetComponent(typeof(RainDrop_AI))).homePosition = drop.transform.position;
+			((Props)drop.GetComponent(typeof(Props))).reset_skulls();
+			_rainPool.push(drop);
 			// Deactivated after being pushed, unlike the animal pool.
-			o.active = false;
+			drop.active = false;
 		}
 	}
 
 	public virtual void build_carrier_pool()
 	{
-		int id = 0;
+		int y = 0;
 		// Carriers are stacked 70 units apart on y and are left active.
 		for (int i = 0; i < 20; i += 1)
 		{
-			Vector3 v = new Vector3(-4500, id, -80);
-			id += 70;
-			GameObject o = (GameObject)UnityEngine.Object.Instantiate(_carrierBird, v, Quaternion.identity);
-			((CarrierAI)o.GetComponent(typeof(CarrierAI))).homePosition = o.transform.position;
-			_carrierPool.push(o);
+			Vector3 pos = new Vector3(-4500, y, -80);
+			y += 70;
+			GameObject carrier = (GameObject)UnityEngine.Object.Instantiate(_carrierBird, pos, Quaternion.identity);
+			((CarrierAI)carrier.GetComponent(typeof(CarrierAI))).homePosition = carrier.transform.position;
+			_carrierPool.push(carrier);
 		}
 	}
 }

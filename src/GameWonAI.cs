@@ -31,8 +31,8 @@ public class GameWonAI : MonoBehaviour
 		_showing = true;
 		yield return new WaitForSeconds(3f);
 		
-		var go = FindObjectsOfType(typeof(GameObject));
-		foreach (GameObject obj in go)
+		var objects = FindObjectsOfType(typeof(GameObject));
+		foreach (GameObject obj in objects)
 		{
 			// Every GameObject in the scene is told, and objects without an OnGameWon handler are
 			// skipped rather than raising an error.

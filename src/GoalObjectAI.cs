@@ -25,16 +25,16 @@ public class GoalObjectAI : MonoBehaviour
 		_amount = amount;
 		// Both sprites use the "goal_" prefix plus the animal name, so a matching sprite must
 		// exist in the collection.
-		animal1.spriteId = animal1.GetSpriteIdByName(Boo.Lang.Runtime.RuntimeServices.op_Addition("goal_", animal));
-		animal2.spriteId = animal2.GetSpriteIdByName(Boo.Lang.Runtime.RuntimeServices.op_Addition("goal_", animal));
+		animal1.spriteId = animal1.GetSpriteIdByName("goal_" + animal);
+		animal2.spriteId = animal2.GetSpriteIdByName("goal_" + animal);
 		howMany.text = _amount.ToString();
 		howMany.Commit();
 	}
 
 	public virtual void do_particle()
 	{
-		var anim = CFX_SpawnSystem.GetNextObject(_ps, true);
-		anim.transform.position = transform.position + new Vector3(25, 30, -10);
+		var particle = CFX_SpawnSystem.GetNextObject(_ps, true);
+		particle.transform.position = transform.position + new Vector3(25, 30, -10);
 	}
 
 	public virtual void decrement_amount()
