@@ -168,12 +168,12 @@ public class AudioControllerAI : MonoBehaviour
 	public virtual void  do_hammerSound (){
 		if(_cam)
 		{
-			// The int overload of Random.Range excludes its max, so rand2 is 1 or 2, and each
+			// The int overload of Random.Range excludes its max, so clipNumber is 1 or 2, and each
 			// value picks one of the two click clips.
-			int rand2 = (Mathf.FloorToInt(UnityEngine.Random.Range(1,3)));
+			int clipNumber = (Mathf.FloorToInt(UnityEngine.Random.Range(1,3)));
 			
-			if(rand2 <= 1) (_cam.GetComponent(typeof(AudioSource)) as AudioSource).PlayOneShot(hammerClick1);
-			else if(rand2 >= 2) (_cam.GetComponent(typeof(AudioSource)) as AudioSource).PlayOneShot(hammerClick2);
+			if(clipNumber <= 1) (_cam.GetComponent(typeof(AudioSource)) as AudioSource).PlayOneShot(hammerClick1);
+			else if(clipNumber >= 2) (_cam.GetComponent(typeof(AudioSource)) as AudioSource).PlayOneShot(hammerClick2);
 		}
 	}
 }

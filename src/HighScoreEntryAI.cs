@@ -40,9 +40,9 @@ public class HighScoreEntryAI : MonoBehaviour {
 			}
 			else if (_initials.Length < 3) {
 				// Plain letters only, kept in capitals like the table's seeded rows.
-				char u = char.ToUpperInvariant(c);
-				if (u >= 'A' && u <= 'Z') {
-					_initials += u;
+				char letter = char.ToUpperInvariant(c);
+				if (letter >= 'A' && letter <= 'Z') {
+					_initials += letter;
 					changed = true;
 				}
 			}
@@ -53,8 +53,8 @@ public class HighScoreEntryAI : MonoBehaviour {
 		if (Input.GetMouseButtonDown(0)) {
 			Vector3 pos = _cam.ScreenToWorldPoint(Input.mousePosition);
 			Collider[] hits = Physics.OverlapSphere(pos, 5);
-			foreach (Collider ck in hits) {
-				if (ck && ck.transform.name == "DONE") {
+			foreach (Collider hit in hits) {
+				if (hit && hit.transform.name == "DONE") {
 					_entering = false;
 					save_row();
 					_gameSummary.done_entering_high_score();

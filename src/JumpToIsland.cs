@@ -30,9 +30,9 @@ public class JumpToIsland : MonoBehaviour {
 				yield break;
 			t = Mathf.Clamp01(t + Time.deltaTime / _jumpTime);
 			// Straight line from start to target, lifted by a parabola that is 0 at both ends.
-			Vector3 p = Vector3.Lerp(start, target, t);
-			p.y += _jumpHeight * 4 * t * (1 - t);
-			transform.localPosition = p;
+			Vector3 pos = Vector3.Lerp(start, target, t);
+			pos.y += _jumpHeight * 4 * t * (1 - t);
+			transform.localPosition = pos;
 			yield return null;
 		}
 	}

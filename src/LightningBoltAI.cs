@@ -33,19 +33,19 @@ public class LightningBoltAI : MonoBehaviour {
 
 		transform.Translate(0, speed * Time.deltaTime, 0);
 
-		Collider[] hit = Physics.OverlapSphere(transform.position, _radius);
-		foreach (Collider ck in hit) {
-			if (!ck)
+		Collider[] hits = Physics.OverlapSphere(transform.position, _radius);
+		foreach (Collider hit in hits) {
+			if (!hit)
 				continue;
-			if (ck.transform.gameObject.layer == PlayerAI.gameItem) {
+			if (hit.transform.gameObject.layer == PlayerAI.gameItem) {
 				// Only a piece riding the boat is struck; falling pieces and stunt doubles are
 				// passed through.
-				RainDrop_AI ai = (RainDrop_AI)ck.transform.GetComponent(typeof(RainDrop_AI));
-				if (ai && ai._isAnchored) {
+				RainDrop_AI item = (RainDrop_AI)hit.transform.GetComponent(typeof(RainDrop_AI));
+				if (item && item._isAnchored) {
 					// Destroy takes effect at the end of the frame; asked for first, so the bolt
 					// strikes once.
 					Destroy(gameObject);
-					_playerScript.bolt_check(ck.transform.gameObject);
+					_playerScript.bolt_check(hit.transform.gameObject);
 					return;
 				}
 			}

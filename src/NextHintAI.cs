@@ -13,8 +13,8 @@ public class NextHintAI : MonoBehaviour {
 		string nameVal1 = fetchAnimalImage(val1);
 		string nameVal2 = fetchAnimalImage(val2);
 
-		hint1.spriteId = ((tk2dBaseSprite) hint1).GetSpriteIdByName(nameVal1);
-		hint2.spriteId = ((tk2dBaseSprite) hint2).GetSpriteIdByName(nameVal2);
+		hint1.spriteId = hint1.GetSpriteIdByName(nameVal1);
+		hint2.spriteId = hint2.GetSpriteIdByName(nameVal2);
 	}
 	
 	/// <summary>

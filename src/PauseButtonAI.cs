@@ -35,7 +35,7 @@ public class PauseButtonAI : MonoBehaviour {
 			{
 				if(!hitColliders[i]) continue;
 
-				if(((Object)hitColliders[i].transform).name == "PauseButton") toggle_pause();
+				if(hitColliders[i].transform.name == "PauseButton") toggle_pause();
 			}
 		}	
 		
@@ -50,29 +50,29 @@ public class PauseButtonAI : MonoBehaviour {
 	public virtual void toggle_pause()
 	{
 		_isPaused = !_isPaused;
-		object[] t_gameobjects= UnityEngine.Object.FindObjectsOfType(typeof(GameObject));
+		object[] allObjects= UnityEngine.Object.FindObjectsOfType(typeof(GameObject));
 
 		if(_isPaused)
 		{
-			((AudioSource) ((Component) _cam).GetComponent(typeof(AudioSource))).volume = AudioControllerAI.audioVolume;
-			((AudioSource) ((Component) _cam).GetComponent(typeof(AudioSource))).PlayOneShot(pauseSound);
+			((AudioSource) _cam.GetComponent(typeof(AudioSource))).volume = AudioControllerAI.audioVolume;
+			((AudioSource) _cam.GetComponent(typeof(AudioSource))).PlayOneShot(pauseSound);
 			_pauseDelay = Time.time + 0.15f;
 			
 	
-			foreach(GameObject t_item in t_gameobjects)
+			foreach(GameObject obj in allObjects)
 			{
-				t_item.SendMessage("OnPauseGame", SendMessageOptions.DontRequireReceiver);
+				obj.SendMessage("OnPauseGame", SendMessageOptions.DontRequireReceiver);
 			}	
 		}	
 		else
 		{
 			// Resetting blink_count to 0 makes the next pause start its blink cycle from the same
 			// state.
-			_sprite.spriteId = ((tk2dBaseSprite) _sprite).GetSpriteIdByName("pause_game");
+			_sprite.spriteId = _sprite.GetSpriteIdByName("pause_game");
 			blink_count = 0;
-			foreach(GameObject t_item in t_gameobjects)
+			foreach(GameObject obj in allObjects)
 			{
-				t_item.SendMessage("OnResumeGame", SendMessageOptions.DontRequireReceiver);
+				obj.SendMessage("OnResumeGame", SendMessageOptions.DontRequireReceiver);
 			}	
 		}
 	}
@@ -83,8 +83,8 @@ public class PauseButtonAI : MonoBehaviour {
 		
 		// Even counts show the blink sprite and odd counts the plain one. After a reset, the first
 		// blink (count 1) shows plain and the second shows the blink sprite.
-		if(blink_count % 2 == 0) _sprite.spriteId = ((tk2dBaseSprite) _sprite).GetSpriteIdByName("pause_game_blink");
-		else _sprite.spriteId = ((tk2dBaseSprite) _sprite).GetSpriteIdByName("pause_game");
+		if(blink_count % 2 == 0) _sprite.spriteId = _sprite.GetSpriteIdByName("pause_game_blink");
+		else _sprite.spriteId = _sprite.GetSpriteIdByName("pause_game");
 
 	}
 	

@@ -30,9 +30,8 @@ public class PointMeshAI : MonoBehaviour
 		}
 		
 		// Rises 250 units per second, about 125 units over the 0.5 s it stays visible.
-		float newY = transform.position.y + (250 * Time.deltaTime);
 		Vector3 position = transform.position;
-		position.y = newY;
+		position.y = transform.position.y + (250 * Time.deltaTime);
 		transform.position = position;
 		if (!(Time.time <= _delay))
 		{
@@ -45,15 +44,14 @@ public class PointMeshAI : MonoBehaviour
 		_showing = false;
 		// Hiding moves the label off to the left rather than deactivating it, so Update keeps
 		// running.
-		int hiddenX = -1000;
 		Vector3 position = transform.position;
-		position.x = hiddenX;
+		position.x = -1000;
 		transform.position = position;
 	}
 
-	public virtual void show_score(int val, Vector3 pos)
+	public virtual void show_score(int points, Vector3 pos)
 	{
-		_mesh.text = val.ToString();
+		_mesh.text = points.ToString();
 		_mesh.Commit();
 		transform.position = pos;
 		_delay = Time.time + 0.5f;

@@ -17,10 +17,9 @@ public partial class StumpAI : MonoBehaviour {
 	/// the tilt stays until rubber_bounce runs on arrival.
 	/// </summary>
 	public virtual void show_me () {
-		var newx = -200;
-	    var v3 = transform.localPosition;
-		v3.x = newx;
-		transform.localPosition = v3;
+		var pos = transform.localPosition;
+		pos.x = -200;
+		transform.localPosition = pos;
 		transform.rotation = Quaternion.Euler(0, 0, 15);
 	    iTween.MoveTo(this.gameObject, new Hashtable { { "x", 0 }, { "isLocal", true }, { "time", 0.15f }, { "easetype", "linear" }, { "oncomplete", "rubber_bounce" } });
 	}

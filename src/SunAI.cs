@@ -29,10 +29,9 @@ public partial class SunAI : MonoBehaviour {
 			counter = Mathf.Sin(Time.time * 2);
 			// Before show_me clears _init the sun keeps its own x instead of tracking the island.
 			if(!_init){
-				float x = _island.transform.position.x;
-				var v3 = transform.position;
-				v3.x = x;
-				transform.position = v3; 
+				var pos = transform.position;
+				pos.x = _island.transform.position.x;
+				transform.position = pos; 
 			}
 			// At 0.05 per second the fade back to opaque white is very slow, so a hidden sun
 			// reappears nearly transparent.
@@ -59,10 +58,9 @@ public partial class SunAI : MonoBehaviour {
 			Transform child = (Transform)child_rays[i];
 			// Each ray gets its own frequency, so they pulse out of step; y scale stays within
 			// 0.75 to 1.75.
-			var val = 1.25f + Mathf.Sin(counter * ((i + 1) * 0.8f)) * 0.5f;
-			var v3 = child.localScale;
-			v3.y = val;
-			child.localScale = v3;
+			var scale = child.localScale;
+			scale.y = 1.25f + Mathf.Sin(counter * ((i + 1) * 0.8f)) * 0.5f;
+			child.localScale = scale;
 		}
 	}
 	

@@ -21,15 +21,15 @@ public class SwipeAI : MonoBehaviour {
 		}
 		if (_pressed && Input.GetMouseButtonUp(0)) {
 			_pressed = false;
-			Vector3 d = Input.mousePosition - _pressPos;
-			if (d.magnitude < _minDistance)
+			Vector3 drag = Input.mousePosition - _pressPos;
+			if (drag.magnitude < _minDistance)
 				return;
 			// The longer axis decides; screen y grows upward.
-			if (Mathf.Abs(d.x) > Mathf.Abs(d.y)) {
-				if (d.x > 0)
+			if (Mathf.Abs(drag.x) > Mathf.Abs(drag.y)) {
+				if (drag.x > 0)
 					gameObject.SendMessage("OnSwipeRight", SendMessageOptions.DontRequireReceiver);
 			}
-			else if (d.y > 0)
+			else if (drag.y > 0)
 				gameObject.SendMessage("OnSwipeUp", SendMessageOptions.DontRequireReceiver);
 			else
 				gameObject.SendMessage("OnSwipeDown", SendMessageOptions.DontRequireReceiver);

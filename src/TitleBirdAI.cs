@@ -30,11 +30,11 @@ public partial class TitleBirdAI : MonoBehaviour {
 		anim_red.gameObject.active = false ;
 		anim_blue.gameObject.active = false;
 		
-		// Integer Range excludes 3, so r is 0, 1 or 2 and exactly one colour variant is shown.
-		var r = Mathf.FloorToInt(Random.Range(0,3));
+		// Integer Range excludes 3, so variant is 0, 1 or 2 and exactly one colour variant is shown.
+		var variant = Mathf.FloorToInt(Random.Range(0,3));
 			
-		if(r == 0)anim_yellow.gameObject.active = true;
-		else if(r == 1)anim_red.gameObject.active = true;
+		if(variant == 0)anim_yellow.gameObject.active = true;
+		else if(variant == 1)anim_red.gameObject.active = true;
 		else anim_blue.gameObject.active = true;
 		
 		
@@ -48,10 +48,10 @@ public partial class TitleBirdAI : MonoBehaviour {
 		}
 	}
 	
-	public virtual void init (float d, string l) {
-		_myDelay = d;
+	public virtual void init (float delay, string letter) {
+		_myDelay = delay;
 		// Both "a" and "a2" map to the "_A" sprite; an unknown key leaves the sprite unchanged.
-		switch(l){
+		switch(letter){
 			case "n" :
 				_letter.spriteId = _letter.GetSpriteIdByName("_N");
 				break;
@@ -109,15 +109,10 @@ public partial class TitleBirdAI : MonoBehaviour {
 			// reset_me or init sets a new delay.
 			if(transform.localPosition.x < -700){
 				counter = 0;
-			 	var newx = 350;
-			    var v3 = transform.localPosition;
-				v3.x = newx;
-				transform.localPosition = v3;
-				
-				var newy = 250;
-			    var v4 = transform.localPosition;
-				v4.y = newy;
-				transform.localPosition = v4;
+				var pos = transform.localPosition;
+				pos.x = 350;
+				pos.y = 250;
+				transform.localPosition = pos;
 				_isFlying = false;
 			}
 		}else{
@@ -132,8 +127,8 @@ public partial class TitleBirdAI : MonoBehaviour {
 	public virtual void title_birds_are_done () {
 		// Broadcasts to every active GameObject; objects without OnTitleBirdsDone are skipped
 		// silently.
-		foreach(GameObject ua in UnityEngine.Object.FindObjectsOfType(typeof(GameObject))){
-			ua.SendMessage("OnTitleBirdsDone",SendMessageOptions.DontRequireReceiver);
+		foreach(GameObject obj in UnityEngine.Object.FindObjectsOfType(typeof(GameObject))){
+			obj.SendMessage("OnTitleBirdsDone",SendMessageOptions.DontRequireReceiver);
 		}
 	}
 	
