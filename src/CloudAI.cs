@@ -33,7 +33,6 @@ public class CloudAI : MonoBehaviour {
     public AudioClip thunderSound3;
     public PlayerAI _playerScript;
     
-    // method: void OnGameWon()
     public virtual void OnGameWon() {
         Destroy(gameObject);
     }
@@ -50,7 +49,6 @@ public class CloudAI : MonoBehaviour {
         _gameIsPaused = false;
     }
     
-    // method: System.Void Start()
     public virtual void Start() {
         // Both lookups run once; if the named object or the tagged object is absent, Find returns
         // null and the line throws.
@@ -65,7 +63,6 @@ public class CloudAI : MonoBehaviour {
         init();
     }
     
-    // method: System.Void Update()
     public virtual void Update() {
         if (!_gameIsPaused) {
             if (!(PlayerAI._levelWon)) {
@@ -119,7 +116,6 @@ public class CloudAI : MonoBehaviour {
         }
     }
     
-    // method: System.Void init()
     public virtual void init() {
         // Integer Range gives x from -500 to 499 and y from 660 to 959.
         transform.position = new UnityEngine.Vector3(UnityEngine.Random.Range(-500, 500), (650 + UnityEngine.Random.Range(10, 300)), 20);
@@ -144,7 +140,6 @@ public class CloudAI : MonoBehaviour {
         transform.position = pos;
     }
     
-    // method: System.Void reset()
     public virtual void reset() {
         // Unlike init, the cloud always re-enters at x_min, which Start sets before the first
         // call.
@@ -166,7 +161,6 @@ public class CloudAI : MonoBehaviour {
         transform.position = pos;
     }
     
-    // method: System.Collections.IEnumerator zap_it()
     public virtual IEnumerator zap_it() {
         // A bolt can only drop while the cloud's x lies strictly between 80 and 400.
         if (!((transform.position.x <= 80))) {
@@ -204,7 +198,6 @@ public class CloudAI : MonoBehaviour {
         zapping = false;
     }
     
-    // method: System.Void chance_bolt()
     public virtual void chance_bolt() {
         // Rolls above 250 out of 0 to 999 drop a bolt, which is 749 in 1000, roughly three in
         // four.
@@ -220,7 +213,6 @@ public class CloudAI : MonoBehaviour {
         }
     }
     
-    // method: System.Void do_thunder_Sound()
     public virtual void do_thunder_Sound() {
         // The integer Range returns 1, 2 or 3 with equal odds, so each thunder clip plays a third
         // of the time.

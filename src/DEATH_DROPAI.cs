@@ -7,12 +7,10 @@ using UnityEngine;
 public class DEATH_DROPAI : MonoBehaviour {
     public float speed;
     
-    // method: System.Void Start()
     public virtual void Start() {
         speed = UnityEngine.Random.Range(-100, -200);
     }
     
-    // method: System.Void Update()
     public virtual void Update() {
         transform.Translate(0, (speed * UnityEngine.Time.deltaTime), 0);
         // Speed becomes 250 more negative each second, so the fall keeps accelerating.

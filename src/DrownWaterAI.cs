@@ -17,7 +17,6 @@ public class DrownWaterAI : MonoBehaviour {
         scrollSpeed = 1.65f;
     }
     
-    // method: System.Void Update()
     public virtual void Update() {
         // The offset comes from total game time, so it never resets; at a rate of 1.65, one full
         // texture width passes about every 0.6 seconds.

@@ -28,7 +28,6 @@ public class EndLevelIslandAI : MonoBehaviour {
         isNewGame = true;
     }
     
-    // method: System.Void Start()
     public virtual void Start() {
         speed = 2;
         UnityEngine.Vector3 pos = transform.position;
@@ -37,7 +36,6 @@ public class EndLevelIslandAI : MonoBehaviour {
         isNewGame = true;
     }
     
-    // method: System.Void Update()
     public virtual void Update() {
         if (_isAnimating) {
             // The lerp moves a fixed fraction of the remaining gap each frame, so the island slows
@@ -60,7 +58,6 @@ public class EndLevelIslandAI : MonoBehaviour {
         }
     }
     
-    // method: System.Void clear_children()
     public virtual void clear_children() {
         UnityEngine.GameObject[] stuntDoubles = GameObject.FindGameObjectsWithTag("stuntDouble");
         int i = 0;
@@ -71,12 +68,10 @@ public class EndLevelIslandAI : MonoBehaviour {
         }
     }
     
-    // method: System.Void playLandSound()
     public virtual void playLandSound() {
         ((PlayerAI)(_player.GetComponent(typeof(PlayerAI)))).play_sound(landSound);
     }
     
-    // method: System.Void show_me()
     public virtual void show_me() {
         if (!(isNewGame)) {
             if (PlayerAI.onAndroid) {
@@ -100,7 +95,6 @@ public class EndLevelIslandAI : MonoBehaviour {
         }
     }
     
-    // method: System.Collections.IEnumerator hide_me()
     public virtual IEnumerator hide_me() {
         if (!(isNewGame)) {
             UnityEngine.Vector3 pos = transform.position;
@@ -122,7 +116,6 @@ public class EndLevelIslandAI : MonoBehaviour {
         }
     }
     
-    // method: System.Void reset()
     public virtual void reset() {
         // Stops any slide and disarms the summary, so an interrupted arrival will not start it.
         _summary = false;

@@ -5,11 +5,9 @@ using UnityEngine;
 
 [System.Serializable]
 public class FeelerAI : MonoBehaviour {
-    // method: System.Void Start()
     public virtual void Start() {
     }
     
-    // method: System.Void Update()
     public virtual void Update() {
     }
 }

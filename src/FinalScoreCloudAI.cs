@@ -13,11 +13,9 @@ public class FinalScoreCloudAI : MonoBehaviour {
     public tk2dSprite sprite;
     public float currTargSpeed;
     
-    // method: System.Void Start()
     public virtual void Start() {
     }
     
-    // method: System.Void Update()
     public virtual void Update() {
         count = (count + (UnityEngine.Time.deltaTime * (currTargSpeed * 0.05f)));
         transform.Translate((speed * UnityEngine.Time.deltaTime), 0, 0);
@@ -26,7 +24,6 @@ public class FinalScoreCloudAI : MonoBehaviour {
         }
     }
     
-    // method: void reset()
     public virtual void reset() {
         transform.localPosition = new UnityEngine.Vector3(UnityEngine.Random.Range(-2000, -500), UnityEngine.Random.Range(-450, 450), 20);
         float depthFactor = UnityEngine.Random.Range(0.75f, 1.2f);

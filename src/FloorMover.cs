@@ -21,7 +21,6 @@ public class FloorMover : MonoBehaviour {
         scrollSpeed = 0.5f;
     }
     
-    // method: void OnGameStart()
     public virtual void OnGameStart() {
         updateMe = true;
     }
@@ -34,12 +33,10 @@ public class FloorMover : MonoBehaviour {
         _gameIsPaused = false;
     }
     
-    // method: void OnGameWon()
     public virtual void OnGameWon() {
         Destroy(gameObject);
     }
     
-    // method: void Update()
     public virtual void Update() {
         if ((!(_gameIsPaused) && updateMe)) {
             offset += (scrollSpeed * UnityEngine.Time.deltaTime);
