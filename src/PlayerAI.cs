@@ -300,8 +300,8 @@ public class PlayerAI : MonoBehaviour
         for (int i = 0; i < this.aStuntDoubles.length; i++)
         {
             
-            UnityEngine.GameObject monster = (UnityEngine.GameObject) this.aStuntDoubles[i];
-            Destroy(monster);
+            UnityEngine.GameObject stuntDouble = (UnityEngine.GameObject) this.aStuntDoubles[i];
+            Destroy(stuntDouble);
             
         }
         Destroy(this._sun);
@@ -440,8 +440,8 @@ public class PlayerAI : MonoBehaviour
         StartCoroutine(this.get_xml());
     }
 
-    public virtual void play_sound(AudioClip s){
-        this._audioSource.PlayOneShot(s);
+    public virtual void play_sound(AudioClip clip){
+        this._audioSource.PlayOneShot(clip);
     }
 
     public virtual void buildStuntDoubleCast()
@@ -455,12 +455,12 @@ public class PlayerAI : MonoBehaviour
             Vector3 newPos = new Vector3(2000, ypos, -100);
             ypos += 70;
 
-			GameObject monster = (GameObject)Instantiate(stuntDoubleGameObject, newPos, Quaternion.identity);
+			GameObject stuntDouble = (GameObject)Instantiate(stuntDoubleGameObject, newPos, Quaternion.identity);
             
-			((StuntDouble_AI)monster.GetComponent(typeof(StuntDouble_AI))).homePosition = monster.transform.position;
-			aStuntDoubles.Push(monster);
-			((Props)monster.GetComponent(typeof(Props))).reset_skulls();
-			monster.SetActiveRecursively(false);
+			((StuntDouble_AI)stuntDouble.GetComponent(typeof(StuntDouble_AI))).homePosition = stuntDouble.transform.position;
+			aStuntDoubles.Push(stuntDouble);
+			((Props)stuntDouble.GetComponent(typeof(Props))).reset_skulls();
+			stuntDouble.SetActiveRecursively(false);
         }
     }
 
@@ -474,10 +474,10 @@ public class PlayerAI : MonoBehaviour
         {
             Vector3 newPos = new Vector3(2500, ypos, -100);
             ypos += 70;
-            GameObject bh = (GameObject)Instantiate(birdHitGameObject, newPos, Quaternion.identity);
+            GameObject birdHit = (GameObject)Instantiate(birdHitGameObject, newPos, Quaternion.identity);
             
-            ((BirdHItAI)bh.GetComponent(typeof(BirdHItAI)))._homePosition = bh.transform.position;
-            birdHitArray.Push(bh);
+            ((BirdHItAI)birdHit.GetComponent(typeof(BirdHItAI)))._homePosition = birdHit.transform.position;
+            birdHitArray.Push(birdHit);
         }
     }
 
@@ -525,14 +525,12 @@ public class PlayerAI : MonoBehaviour
             PlayerAI.xpos = -Input.acceleration.y* 10;
         else
         {
-            float num = Input.GetAxis("Horizontal");
-            PlayerAI.xpos = num * 4;
+            float axis = Input.GetAxis("Horizontal");
+            PlayerAI.xpos = axis * 4;
 
         }
 
         this.my_xpos += PlayerAI.xpos * this.h_speed * Time.deltaTime;
-        // num2 is computed but not used.
-        float num2 = this._mesh.transform.childCount * 0.35F;
 
         this.transform.localPosition = new Vector3(Mathf.Lerp(this.transform.localPosition.x, this.my_xpos, Time.deltaTime * 12), this.transform.localPosition.y, this.transform.localPosition.z);
         if (PlayerAI.onAndroid)
@@ -588,10 +586,10 @@ public class PlayerAI : MonoBehaviour
     {
 
         this.goalPhysicsWall.gameObject.SetActiveRecursively(false);
-        UnityEngine.GameObject[] gos = UnityEngine.GameObject.FindGameObjectsWithTag("goalCrates");
-        for (int i = 0; i < gos.Length; i++)
+        UnityEngine.GameObject[] crates = UnityEngine.GameObject.FindGameObjectsWithTag("goalCrates");
+        for (int i = 0; i < crates.Length; i++)
         {
-            Destroy(gos[i]);
+            Destroy(crates[i]);
         }
     }
 
@@ -686,8 +684,7 @@ public class PlayerAI : MonoBehaviour
             PlayerAI.onAndroid = true;
 
         
-        // num is read but not used. The play bounds 64..416 are fixed.
-        int num = Screen.width;
+        // The play bounds 64..416 are fixed.
         this.x_min = 64;
         this.x_max = 416;
         this.scrollSpeed = 3.5F;
@@ -760,12 +757,12 @@ public class PlayerAI : MonoBehaviour
             foreach (XmlNode goalNode in goalNodes)
             {
                 UnityScript.Lang.Array temp_goals = new UnityScript.Lang.Array();
-                foreach (XmlNode animals in goalNode.ChildNodes)
+                foreach (XmlNode animal in goalNode.ChildNodes)
 				{
 					var gi = new GoalItem();
-					var _type = animals.Attributes["id"].Value;
+					var animalType = animal.Attributes["id"].Value;
 
-					gi._type = _type;
+					gi._type = animalType;
 
 					if (goalNode.Attributes["ds_local"] != null) {
 						var ds_local = float.Parse(goalNode.Attributes["ds_local"].Value);
@@ -794,9 +791,9 @@ public class PlayerAI : MonoBehaviour
 						gi.dr_mobile = dr_mobile;
 					}
 
-					var _string = int.Parse(animals.ChildNodes[0].InnerText);
+					var needed = int.Parse(animal.ChildNodes[0].InnerText);
 					
-					gi.needed = _string;
+					gi.needed = needed;
 
 					if(goalNode.Attributes["skulls"] != null)
 					{
@@ -817,7 +814,7 @@ public class PlayerAI : MonoBehaviour
 
             }
 
-            UnityScript.Lang.Array aa = (UnityScript.Lang.Array)this.goal_groups[0];
+            UnityScript.Lang.Array firstGroup = (UnityScript.Lang.Array)this.goal_groups[0];
 
             this.reset_game();
             this.initialize_game();
@@ -846,10 +843,9 @@ public class PlayerAI : MonoBehaviour
         this._bonusTimeMesh.Commit();
 		
         if (!PlayerAI._levelWon) {
-			var psp1Amount1 = this._bonusTime;
-			psp1Amount1 = Mathf.Clamp(psp1Amount1, 0, 6000);
+			var clampedTime = Mathf.Clamp(this._bonusTime, 0, 6000);
 			
-            this.sfxAudio.pitch = 1+((6000-psp1Amount1)*0.000025f);
+            this.sfxAudio.pitch = 1+((6000-clampedTime)*0.000025f);
         }
 
         if (!PlayerAI._levelWon && this._bonusTime < 2000)
@@ -876,14 +872,13 @@ public class PlayerAI : MonoBehaviour
 
     public virtual IEnumerator do_local_data()
     {
-        TextAsset ta = new TextAsset();
-		ta = Resources.Load("game_data") as TextAsset;
+		TextAsset dataAsset = Resources.Load("game_data") as TextAsset;
 
-		yield return ta;
+		yield return dataAsset;
 		this.goal_groups = new UnityScript.Lang.Array();
 
         this.game_data = new XmlDocument();
-        this.game_data.LoadXml(ta.text);
+        this.game_data.LoadXml(dataAsset.text);
 
 		// Any other stored difficulty string also leaves the offset at 0.
 		var rewardAdjustor = 0;
@@ -904,12 +899,12 @@ public class PlayerAI : MonoBehaviour
         foreach (XmlNode goalNode in goalNodes)
         {
             UnityScript.Lang.Array temp_goals = new UnityScript.Lang.Array();
-            foreach (XmlNode animals in goalNode.ChildNodes)
+            foreach (XmlNode animal in goalNode.ChildNodes)
 			{
                 var gi = new GoalItem();
-                var _type = animals.Attributes["id"].Value;
+                var animalType = animal.Attributes["id"].Value;
 
-                gi._type = _type;
+                gi._type = animalType;
 
                 if (goalNode.Attributes["ds_local"] != null) {
                     var ds_local = float.Parse(goalNode.Attributes["ds_local"].Value);
@@ -941,9 +936,9 @@ public class PlayerAI : MonoBehaviour
                 // The first child node's text of each animal element is parsed as the required
                 // count. int.Parse throws on text that is not a whole number, and that aborts the
                 // whole load.
-                var _string = int.Parse(animals.ChildNodes[0].InnerText);
+                var needed = int.Parse(animal.ChildNodes[0].InnerText);
                 
-                gi.needed = _string;
+                gi.needed = needed;
 
                 if(goalNode.Attributes["skulls"] != null)
                     gi.hasSkulls = goalNode.Attributes["skulls"].Value;
@@ -999,18 +994,17 @@ public class PlayerAI : MonoBehaviour
 
     public virtual void show_instruction()
     {
-        Object instruction_gaol = (Object) Instantiate((Object)this.instruction_array[this.current_goalIndex], new Vector3(0, 1708, -110), Quaternion.identity);
+        GameObject instruction = (GameObject) Instantiate((Object)this.instruction_array[this.current_goalIndex], new Vector3(0, 1708, -110), Quaternion.identity);
         
-        GameObject instruction_goal_object = (GameObject) instruction_gaol;
-        iTween.MoveTo(instruction_goal_object, new Hashtable{{"y", 854}, {"time", 0.5F}, {"delay", 0.5F}});
+        iTween.MoveTo(instruction, new Hashtable{{"y", 854}, {"time", 0.5F}, {"delay", 0.5F}});
 
     }
 
     public virtual void kill_instruction()
     {
-        GameObject i = GameObject.FindGameObjectWithTag("instruction");
-        if(i)
-            Destroy(i);
+        GameObject instruction = GameObject.FindGameObjectWithTag("instruction");
+        if(instruction)
+            Destroy(instruction);
     }
 
     /// <summary>
@@ -1082,8 +1076,8 @@ public class PlayerAI : MonoBehaviour
         // destroys them by the "sawfish" tag.
         if (overallGoal.sawfishCount != 0) {
             for(int numSaws=0;numSaws<overallGoal.sawfishCount;numSaws++){
-				GameObject sawf = (GameObject)Instantiate(this._finalSawFish, new Vector3(0, -100, -84.7F), Quaternion.identity);
-				(sawf.name) = "sawfish_" + numSaws;
+				GameObject sawfish = (GameObject)Instantiate(this._finalSawFish, new Vector3(0, -100, -84.7F), Quaternion.identity);
+				sawfish.name = "sawfish_" + numSaws;
 			}
 			
 			
@@ -1110,7 +1104,7 @@ public class PlayerAI : MonoBehaviour
             // 116.
             goal_object.transform.localPosition = new Vector3(i * 58, 0, 0);
             ((GoalObjectAI)goal_object.GetComponent(typeof(GoalObjectAI))).set_animal(goal_item._type, goal_item.needed);
-            (goal_object.name) = goal_item._type + "_goal";
+            goal_object.name = goal_item._type + "_goal";
             goal_item.go = goal_object;
         }
         
@@ -1135,9 +1129,9 @@ public class PlayerAI : MonoBehaviour
 
     }
 
-    public virtual void score_up(int val)
+    public virtual void score_up(int points)
     {
-        this.score += val;
+        this.score += points;
         if (PlayerAI._levelWon)
         {
             this.scoreMesh.text = string.Format("{0:0000000}", score);
@@ -1155,9 +1149,9 @@ public class PlayerAI : MonoBehaviour
     /// Each catch scores 10. It schedules a sweep 0.05 s later on Android and 0.25 s later
     /// elsewhere, so the item has time to settle on the stack before neighbours are probed.
     /// </summary>
-    public virtual void add_me(UnityEngine.GameObject g)
+    public virtual void add_me(UnityEngine.GameObject item)
     {
-        this._animals.Push(g);
+        this._animals.Push(item);
         this.totalCollected++;
         this.score_up(10);
         if (onAndroid)
@@ -1172,21 +1166,21 @@ public class PlayerAI : MonoBehaviour
     /// <summary>
     /// Removes the object from _animals, then unlocks everything left. The sweep runs 0.5 s later.
     /// </summary>
-    public virtual void remove_me(UnityEngine.GameObject g)
+    public virtual void remove_me(UnityEngine.GameObject item)
     {
         int i;
         for (i=0;i<this._animals.length; i++ ) {
-            UnityEngine.GameObject ggg = (UnityEngine.GameObject) this._animals[i];
-            if (ggg == g) {
+            UnityEngine.GameObject animal = (UnityEngine.GameObject) this._animals[i];
+            if (animal == item) {
                 this._animals.splice(i, 1);
                 this.totalCollected--;
             }
         }
 
         for (i=0;i<this._animals.length; i++ ) {
-            UnityEngine.GameObject ggg = (UnityEngine.GameObject) this._animals[i];
-            if (ggg) {
-                ((RainDrop_AI)ggg.GetComponent(typeof(RainDrop_AI)))._alreadyMatched = false;
+            UnityEngine.GameObject animal = (UnityEngine.GameObject) this._animals[i];
+            if (animal) {
+                ((RainDrop_AI)animal.GetComponent(typeof(RainDrop_AI)))._alreadyMatched = false;
             }
         }
 
@@ -1204,9 +1198,9 @@ public class PlayerAI : MonoBehaviour
         if (!PlayerAI._levelWon && !this._first_time) {
             for(int i = 0; i < this._animals.length; i++)
             {
-                UnityEngine.GameObject ggg = (UnityEngine.GameObject) this._animals[i];
-                 if (ggg) {
-                    ((RainDrop_AI)ggg.GetComponent(typeof(RainDrop_AI)))._alreadyMatched = false;
+                UnityEngine.GameObject animal = (UnityEngine.GameObject) this._animals[i];
+                 if (animal) {
+                    ((RainDrop_AI)animal.GetComponent(typeof(RainDrop_AI)))._alreadyMatched = false;
                 }
             }
             this.check_all_matches();
@@ -1246,20 +1240,18 @@ public class PlayerAI : MonoBehaviour
     /// </summary>
     public virtual void check_all_matches()
     {
-        bool b = true;
-        
         if (!PlayerAI._levelWon) {
             // A copy is swept: handle_matches takes each pair out of _animals at once, which would
             // move the items after it past the index. A removed item can no longer match.
             object[] sweep = System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Cast<object>(this._animals));
-            for (int i = 0; i < sweep.Length; i = (i + 1))
+            for (int i = 0; i < sweep.Length; i++)
             {
-                UnityEngine.GameObject ggg = (UnityEngine.GameObject)sweep[i];
-                if (ggg)
+                UnityEngine.GameObject animal = (UnityEngine.GameObject)sweep[i];
+                if (animal)
                 {
-                    RainDrop_AI ai = (RainDrop_AI)ggg.GetComponent(typeof(RainDrop_AI));
-                    if (ai._alreadyMatched == false && ai.canMatch == b) {
-                        if (this.check_matches(ggg) != 0)
+                    RainDrop_AI ai = (RainDrop_AI)animal.GetComponent(typeof(RainDrop_AI));
+                    if (!ai._alreadyMatched && ai.canMatch) {
+                        if (this.check_matches(animal) != 0)
                         {
                             this._currentLevelAnimalMatches++;
                             if(this.levelClearText)
@@ -1270,7 +1262,7 @@ public class PlayerAI : MonoBehaviour
                             
                             // Skull pairs (type 1) count toward the level's match tally but play
                             // no match sound.
-                            if(((Props)ggg.GetComponent(typeof(Props)))._type != 1)
+                            if(((Props)animal.GetComponent(typeof(Props)))._type != 1)
                                 this.do_match_sound();
                         }
                     }
@@ -1319,13 +1311,13 @@ public class PlayerAI : MonoBehaviour
             }
         }
         foreach (Transform child in this._mesh.transform){
-            GameObject childg = child.gameObject;
-            if( childg && child.gameObject.layer == PlayerAI.gameItem )
+            GameObject childObject = child.gameObject;
+            if( childObject && child.gameObject.layer == PlayerAI.gameItem )
             {
                    
-                hit = Physics.OverlapSphere(childg.transform.position + new Vector3(0f,50f,0f), 1);
-                if (hit.Length == 0 && (RainDrop_AI)childg.GetComponent(typeof(RainDrop_AI)))
-                    ((RainDrop_AI)childg.GetComponent(typeof(RainDrop_AI)))._canHaveStacker = true;
+                hit = Physics.OverlapSphere(childObject.transform.position + new Vector3(0f,50f,0f), 1);
+                if (hit.Length == 0 && (RainDrop_AI)childObject.GetComponent(typeof(RainDrop_AI)))
+                    ((RainDrop_AI)childObject.GetComponent(typeof(RainDrop_AI)))._canHaveStacker = true;
                 
             }
         }
@@ -1339,13 +1331,12 @@ public class PlayerAI : MonoBehaviour
 	public virtual void check_goal()
 	{
         if (!PlayerAI._levelWon && this.goals != null) {
-			var os = false;
 			for(int i=0; i < this.goals.length; i++)
 			{
 				var gi = (GoalItem)this.goals[i];
 				GoalObjectAI goai = (GoalObjectAI)gi.go.GetComponent(typeof(GoalObjectAI));
-				var t = gi._type;
-				if(t == "monkey"){
+				var animalType = gi._type;
+				if(animalType == "monkey"){
 					if(this.monkey_count >= gi.needed){
 						
 						gi.completed = 1;
@@ -1361,7 +1352,7 @@ public class PlayerAI : MonoBehaviour
 						}
 						
 					}
-				} else if(t == "lion"){
+				} else if(animalType == "lion"){
 					
 					if(this.lion_count >= gi.needed){
 						
@@ -1377,7 +1368,7 @@ public class PlayerAI : MonoBehaviour
 						}
 						
 					}
-				} else if(t == "elephant"){
+				} else if(animalType == "elephant"){
 					
 					if(this.elephant_count >= gi.needed){
 						
@@ -1393,7 +1384,7 @@ public class PlayerAI : MonoBehaviour
 						}
 					}
 					
-				} else if(t == "giraffe"){
+				} else if(animalType == "giraffe"){
 					
 					if(this.giraffe_count >= gi.needed){
 						
@@ -1409,7 +1400,7 @@ public class PlayerAI : MonoBehaviour
 						}
 						
 					}
-				} else if(t == "koala"){
+				} else if(animalType == "koala"){
 					
 					if(this.koala_count >= gi.needed){
 						
@@ -1425,7 +1416,7 @@ public class PlayerAI : MonoBehaviour
 						}
 						
 					}
-				} else if(t == "rhino"){
+				} else if(animalType == "rhino"){
 					
 					if(this.rhino_count >= gi.needed){
 						
@@ -1442,7 +1433,7 @@ public class PlayerAI : MonoBehaviour
 						}
 					}
 					
-				} else if(t == "sheep"){
+				} else if(animalType == "sheep"){
 					
 					if(this.sheep_count >= gi.needed){
 						
@@ -1458,7 +1449,7 @@ public class PlayerAI : MonoBehaviour
 						}
 						
 					}
-				} else if(t == "bear"){
+				} else if(animalType == "bear"){
 					
 					if(this.bear_count >= gi.needed){
 						
