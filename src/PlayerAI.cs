@@ -1478,42 +1478,42 @@ public class PlayerAI : MonoBehaviour
 	/// </summary>
 	public virtual bool determine_all_goals_met()
 	{
-		var ikea = this.goals.length;
-		var os = 0;
+		var goal_count = this.goals.length;
+		var done_count = 0;
 		for(int i=0; i < this.goals.length; i++)
 		{
 			var gi = (GoalItem)this.goals[i];
 
-			var t = gi._type;
-			if(t == "monkey"){
+			var goal_type = gi._type;
+			if(goal_type == "monkey"){
 				if(this.monkey_goal_done)
-					os++;
+					done_count++;
 					
-			} else if(t == "lion"){
+			} else if(goal_type == "lion"){
 				if(this.lion_goal_done)
-					os++;
-			} else if(t == "elephant"){
+					done_count++;
+			} else if(goal_type == "elephant"){
 				if(this.elephant_goal_done)
-					os++;
-			} else if(t == "giraffe"){
+					done_count++;
+			} else if(goal_type == "giraffe"){
 				if(this.giraffe_goal_done)
-					os++;
-			} else if(t == "koala"){
+					done_count++;
+			} else if(goal_type == "koala"){
 				if(this.koala_goal_done)
-					os++;
-			} else if(t == "rhino"){
+					done_count++;
+			} else if(goal_type == "rhino"){
 				if(this.rhino_goal_done)
-					os++;
-			} else if(t == "sheep"){
+					done_count++;
+			} else if(goal_type == "sheep"){
 				if(this.sheep_goal_done)
-					os++;
-			} else if(t == "bear"){
+					done_count++;
+			} else if(goal_type == "bear"){
 				if(this.bear_goal_done)
-					os++;
+					done_count++;
 			} 
 			
 		}
-		return (os == ikea );
+		return (done_count == goal_count );
 		
 	}
 
@@ -1536,10 +1536,10 @@ public class PlayerAI : MonoBehaviour
     	else {
     		// Each non-fatal sawfish hit leaves a water leak parented to the boat. kill_leaks and
     		// use_hammer find leaks by the "water_leak" tag.
-    		GameObject ws = (GameObject)CFX_SpawnSystem.GetNextObject(this._waterFountainParticles,true);
-    		ws.transform.position = new Vector3(pos.x, this.transform.position.y - Random.Range(4, 15), -20);
-    		ws.transform.parent = this._mesh.transform;
-    		ws.name = "water_leak";
+    		GameObject leak = CFX_SpawnSystem.GetNextObject(this._waterFountainParticles,true);
+    		leak.transform.position = new Vector3(pos.x, this.transform.position.y - Random.Range(4, 15), -20);
+    		leak.transform.parent = this._mesh.transform;
+    		leak.name = "water_leak";
     	}
 	}
 
@@ -1554,25 +1554,22 @@ public class PlayerAI : MonoBehaviour
 		this._audioSource.PlayOneShot(this.skullExplode);
 
 		this._audioSource.PlayOneShot(this.bombSound);
-        GameObject bse = CFX_SpawnSystem.GetNextObject(this._boatHitParticles,true);
-		bse.transform.position = ex_pos + new Vector3(0, -50, -30);
+        GameObject boat_hit = CFX_SpawnSystem.GetNextObject(this._boatHitParticles,true);
+		boat_hit.transform.position = ex_pos + new Vector3(0, -50, -30);
 
-        GameObject se = CFX_SpawnSystem.GetNextObject(this._skullExplodeParticles,true);
-		se.transform.position = ex_pos + new Vector3(0, -30, -40);
-		int i;
-		GameObject ggg6;
-		for (i = 0; i < this._animals.length; i++)
+        GameObject skull_explode = CFX_SpawnSystem.GetNextObject(this._skullExplodeParticles,true);
+		skull_explode.transform.position = ex_pos + new Vector3(0, -30, -40);
+		for (int i = 0; i < this._animals.length; i++)
 		{
-			ggg6 = (GameObject)this._animals[i];
-			if (ggg6)
+			GameObject animal = (GameObject)this._animals[i];
+			if (animal)
 			{
-				((RainDrop_AI)ggg6.GetComponent(typeof(RainDrop_AI))).abandon_me(ex_pos.x);
+				((RainDrop_AI)animal.GetComponent(typeof(RainDrop_AI))).abandon_me(ex_pos.x);
 			}
 		}
 
 		foreach (Transform child in this._mesh.transform)
 		{
-			GameObject childg = child.gameObject;
 			// r is drawn on each child but is not used.
 			int r = UnityEngine.Random.Range(-5, 5);
 
@@ -1615,13 +1612,13 @@ public class PlayerAI : MonoBehaviour
             // completes on the next frame. _levelWon is set inside level_complete, so this fires
             // once.
             if (this.goals != null) {
-                int os = 1;            
+                int completed_product = 1;            
                 for (int i = 0; i < this.goals.length; ++i)
                 {
                     var gi = (GoalItem)this.goals[i];
-                    os *= gi.completed;
+                    completed_product *= gi.completed;
                 }
-                if (os != 0 && !PlayerAI._levelWon)
+                if (completed_product != 0 && !PlayerAI._levelWon)
                 {
                     this.level_complete();
                     this._sun.gameObject.active = true;
@@ -1643,13 +1640,13 @@ public class PlayerAI : MonoBehaviour
 		if(this._animals != null && this._animals.length != 0) {
 			for(int i = 0; i < this._animals.length; i++)
 			{
-				var ggg6 = (GameObject)this._animals[i];
+				var animal = (GameObject)this._animals[i];
 				var throw_num = UnityEngine.Random.Range(-5, 5);
-				if(ggg6)
+				if(animal)
 				{
-					ggg6.transform.parent = null;
-					Destroy((RainDrop_AI) ggg6.GetComponent(typeof(RainDrop_AI)));
-					ggg6.AddComponent(typeof(DEATH_DROPAI));
+					animal.transform.parent = null;
+					Destroy((RainDrop_AI) animal.GetComponent(typeof(RainDrop_AI)));
+					animal.AddComponent(typeof(DEATH_DROPAI));
 				}
 			}
 		}
@@ -1756,7 +1753,7 @@ public class PlayerAI : MonoBehaviour
 		if(birdHitIndex > this.birdHitArray.length-1)
 			birdHitIndex = 0;
 
-		GameObject bh = this.get_next_birdHit();
+		GameObject birdHit = this.get_next_birdHit();
 		Vector3 hitPos = new Vector3();
 
 		switch(id)
