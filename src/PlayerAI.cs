@@ -2391,8 +2391,8 @@ public class PlayerAI : MonoBehaviour
             // matchValue grows by 100 for each non-skull pair and is only reset in OnGameStart.
             // The floating number therefore climbs through a run, for example 100, 200, 300. The
             // score itself always gains a flat 100.
-            matchValue = matchValue += 100;
-            ((PointMeshAI)(PointMeshAI) this._pointMesh.GetComponent(typeof(PointMeshAI))).show_score(matchValue, heart.transform.position + new Vector3(0, 0, -40));
+            matchValue += 100;
+            ((PointMeshAI) this._pointMesh.GetComponent(typeof(PointMeshAI))).show_score(matchValue, heart.transform.position + new Vector3(0, 0, -40));
             
             ((RainDrop_AI)a.GetComponent(typeof(RainDrop_AI))).deactivate_me();
             ((RainDrop_AI)b.GetComponent(typeof(RainDrop_AI))).deactivate_me();
@@ -2446,10 +2446,10 @@ public class PlayerAI : MonoBehaviour
                 continue;
 
             if (ck.transform.gameObject.layer == PlayerAI.gameItem) {
-                bool match_OK = ((RainDrop_AI)ck.transform.GetComponent(typeof(RainDrop_AI)))._alreadyMatched;
+                bool already_matched = ((RainDrop_AI)ck.transform.GetComponent(typeof(RainDrop_AI)))._alreadyMatched;
                 // During a won level the _alreadyMatched lock is ignored, so any item can pair
                 // again.
-                if (!match_OK || PlayerAI._levelWon) {
+                if (!already_matched || PlayerAI._levelWon) {
 
                     // OverlapSphere can return the probing item itself. Comparing transforms stops
                     // an item from pairing with itself.
@@ -2488,8 +2488,8 @@ public class PlayerAI : MonoBehaviour
                 continue;
 
             if (ck.transform.gameObject.layer == PlayerAI.gameItem) {
-                bool match_OK = ((RainDrop_AI)ck.transform.GetComponent(typeof(RainDrop_AI)))._alreadyMatched;
-                if (!match_OK || PlayerAI._levelWon) {
+                bool already_matched = ((RainDrop_AI)ck.transform.GetComponent(typeof(RainDrop_AI)))._alreadyMatched;
+                if (!already_matched || PlayerAI._levelWon) {
                     if (ck.transform != _go.transform) {
                         if ( ((RainDrop_AI)ck.transform.GetComponent(typeof(RainDrop_AI))).canMatch) {
                             int mytag = ((Props) _go.GetComponent(typeof(Props)))._type;
@@ -2522,8 +2522,8 @@ public class PlayerAI : MonoBehaviour
                 continue;
 
             if (ck.transform.gameObject.layer == PlayerAI.gameItem) {
-                bool match_OK = ((RainDrop_AI)ck.transform.GetComponent(typeof(RainDrop_AI)))._alreadyMatched;
-                if (!match_OK || PlayerAI._levelWon) {
+                bool already_matched = ((RainDrop_AI)ck.transform.GetComponent(typeof(RainDrop_AI)))._alreadyMatched;
+                if (!already_matched || PlayerAI._levelWon) {
                     if (ck.transform != _go.transform) {
                         if (((RainDrop_AI)ck.transform.GetComponent(typeof(RainDrop_AI))).canMatch) {
                             int mytag = ((Props) _go.GetComponent(typeof(Props)))._type;
@@ -2559,8 +2559,8 @@ public class PlayerAI : MonoBehaviour
                 continue;
 
             if (ck.transform.gameObject.layer == PlayerAI.gameItem) {
-                bool match_OK = ((RainDrop_AI)ck.transform.GetComponent(typeof(RainDrop_AI)))._alreadyMatched;
-                if (!match_OK || PlayerAI._levelWon) {
+                bool already_matched = ((RainDrop_AI)ck.transform.GetComponent(typeof(RainDrop_AI)))._alreadyMatched;
+                if (!already_matched || PlayerAI._levelWon) {
                     if (ck.transform != _go.transform) {
                         if (((RainDrop_AI)ck.transform.GetComponent(typeof(RainDrop_AI))).canMatch) {
                             int mytag = ((Props) _go.GetComponent(typeof(Props)))._type;
@@ -2592,8 +2592,8 @@ public class PlayerAI : MonoBehaviour
                 continue;
 
             if (ck.transform.gameObject.layer == PlayerAI.gameItem) {
-                bool match_OK = ((RainDrop_AI)ck.transform.GetComponent(typeof(RainDrop_AI)))._alreadyMatched;
-                if (!match_OK || PlayerAI._levelWon) {
+                bool already_matched = ((RainDrop_AI)ck.transform.GetComponent(typeof(RainDrop_AI)))._alreadyMatched;
+                if (!already_matched || PlayerAI._levelWon) {
                     if (ck.transform != _go.transform) {
                         if (((RainDrop_AI)ck.transform.GetComponent(typeof(RainDrop_AI))).canMatch) {
                             int mytag = ((Props) _go.GetComponent(typeof(Props)))._type;
